@@ -46,55 +46,76 @@ namespace AlriRen
         DELETE
     }
     /// <summary>
+    /// Command codes for comments, crimp files and firmware. They start at 0x80 so that they stay
+    /// clear of the EnumUpdateInfoCMD codes and still fit the command byte of a frame.
+    /// </summary>
+    public enum msg
+    {
+        dataCommentSAV = 0x80,
+        getCommentSAV,
+        delCommentSAV,
+        dataCommentClient,
+        getCommentClient,
+        delCommentClient,
+        CrimpFile,
+        Firmware
+    }
+
+    /// <summary>
     /// Command codes for reading or changing device settings; values are implicit from zero, so
     /// inserting an entry shifts every later code.
     /// </summary>
     public enum EnumUpdateInfoCMD
     {
       NO_THING=0,
-      SERIAL_NUMBER,
-      USING_TIME,
-      DATE_BEGIN,
-      RESET_FILE_CRIMP,
-      COUNTER_SAV,
-      DATE_INTERNE,
-      RETURN_MODE,
-      LAST_MESSAGE_ERROR,
-      COUNTER_ERROR,		
+      SerialNumberKey,
+      USEDTIMECOUNTER,
+      DateKey,
+      UPDATE_FILE_CRIMP,
+      UsedSapCounter,
+      SYNCHRONISATION,
+      RetMode,
+      UPDATE_FILE_CRIMP_COMT,
+      USEDCOUNTERWAV,		
       GO_WAIT_DELAY,		
       MOTOR_WAIT_DELAY,	
       MOTOR_TIME_PWM,	
       IMAX_CRIMP_CALIBRAGE,
-      TYPE_BOARD,
+      name_component,
       GET_TEMPERATURE,
-      GET_NBR_CRIMP,
-      RESET_NBR_CRIMP,
+      UPDATE_TOTAL_USED,
+      CompteurCycle,
       GET_VERSION_SOFT,
       GET_VBATT,
-      POWER,
+      PowerCrimpMaxKey,
       FORCE,
-      TIME_CYCLE_MAX,
-      TEMPERATURE_MAX,
-      GPS,
-      RETURN_IMAX,
-      PMINI,
-      PERREUR,
+      CrimpTimeMax,
+      TEMP_MAXKEY,
+      GPS_Within_Area,
+      AnaRetMode,
+      P_MinKey,
+      P_Max_errorKey,
       UNOM,
-      URECH,
-      UMINI,
-      PDECL,
-      PARRET,
-      DIAGCOUNTER,
-      RETURN_TIME,
-      RD_COMMENT,
-      DETECTION_MODE,
-     StrDECL,
-     StrARRET,
-     StrMINI,
-     StrERREUR,
-     TIME_TO_STOP,
+      V_MaxKey,
+      V_MinKey,
+      P_StopKey,
+      T_StopKey,
+      DAIGCOUNT,
+      tmc_t7_sup,
+      REGISTRE,
+      SelectionTypeHCB,
+     Str_StopKey,
+     Str_T_StopKey,
+     Str_MinKey,
+     Str_max_errorKey,
+     TimeToStopCrimp,
 
      WR_BLUETOOCH,
+     Long,
+     Laat,
+     UsedCounterReachSap,
+     TextPos,
+     T_Max_errorKey,
 
      /// <summary>
      /// Last entry, so its value equals the number of commands before it and can size tables

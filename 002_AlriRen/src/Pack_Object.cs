@@ -6,9 +6,9 @@ namespace AlriRen
     public struct SerialFrame
     {
         
-        public byte CMD;
+        public UInt16 CMD;
         public String DATA;
-        public byte AK;
+        public UInt16 AK;
 
         /// <summary>
         /// The bool argument is ignored and exists only because a struct cannot declare a

@@ -471,9 +471,7 @@ namespace LannoLix
 
         public string GetProductString()
         {
-            // This returns the manufacturer string, not the product string, and it throws when no
-            // device is open.
-            return USB_Device.Descriptor.Manufacturer; ;
+            return USB_Device.Descriptor.Product; ;
         }
 
         /// <summary>
