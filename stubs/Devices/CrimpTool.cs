@@ -2,7 +2,7 @@
 // command and a set of recorded crimp files, and answers each request from what it holds, as
 // shared/DESIGN.md ("Device protocol") says. The WinUSBNet, LibUsbDotNet and 32feet.NET
 // stand-ins of this folder all reach this one device; tests and examples plug it, fill its
-// files and read its registers through the members below.
+// files and read and set its registers through the members below.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -103,6 +103,26 @@ namespace Devices
             {
                 string text;
                 return registers.TryGetValue(cmd, out text) ? text : "";
+            }
+        }
+
+        public static void SetRegister(byte cmd, string text)
+        {
+            lock (sync)
+            {
+                registers[cmd] = text;
+            }
+        }
+
+        /// <summary>Bluetooth connections that the host holds open.</summary>
+        public static int BluetoothLinks
+        {
+            get
+            {
+                lock (sync)
+                {
+                    return btLinks.Count;
+                }
             }
         }
 

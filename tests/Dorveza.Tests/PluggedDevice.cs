@@ -1,5 +1,7 @@
 using System;
 using System.Threading;
+using System.Windows.Forms;
+using AlriRen;
 using Devices;
 using Xunit;
 
@@ -10,9 +12,9 @@ namespace Dorveza.Tests
     /// <summary>Each test starts with the crimp tool stand-in unplugged and empty, and leaves it unplugged.</summary>
     public abstract class PluggedDevice : IDisposable
     {
-        public const string Guid = "{0D6F7C29-6E7A-4B3B-9F1C-2E64A1B5C3D8}";
-        public const int Vid = 0x1209;
-        public const int Pid = 0xC71D;
+        public const string Guid = Job.USB_GUID;
+        public const int Vid = Job.USB_VID;
+        public const int Pid = Job.USB_PID;
         public const byte WRITE = 1, READ = 2, DELETE = 3;
 
         protected PluggedDevice()
@@ -26,12 +28,17 @@ namespace Dorveza.Tests
             CrimpTool.Unplug();
         }
 
+        /// <summary>
+        /// Waits as a UI thread does, pumping messages: a WinForms control made on this thread
+        /// sends the Bluetooth worker's results back to it.
+        /// </summary>
         protected static void WaitFor(Func<bool> condition)
         {
             DateTime end = DateTime.Now.AddSeconds(10);
             while (!condition())
             {
                 Assert.True(DateTime.Now < end, "timed out");
+                Application.DoEvents();
                 Thread.Sleep(10);
             }
         }
