@@ -20,8 +20,8 @@ namespace Dorveza
         public string fileXlm = "";
 
         //tableau référençant les boutons sur le ruban
-        Microsoft.Windows.Controls.Ribbon.RibbonButton[] Ri_Bout = new
-            Microsoft.Windows.Controls.Ribbon.RibbonButton[10];
+        System.Windows.Controls.Ribbon.RibbonButton[] Ri_Bout = new
+            System.Windows.Controls.Ribbon.RibbonButton[10];
 
         public Job obj_Job;
        

@@ -166,6 +166,21 @@ namespace Dorveza.View
         /// </summary>
         void ProcessTimer(Object source, System.Timers.ElapsedEventArgs e)
         {
+            // The timer runs on a pool thread, so the Job's state is copied on the page's thread
+            // into what bindings cannot reach: the WinForms box, the progress bars and the boot labels.
+            Dispatcher.BeginInvoke(new Action(() =>
+            {
+                Job job = (Job)FindResource("Metier");
+                BTNotifTxt.Text = job.BT_Status ? ref_langue.Connection_OK : ref_langue.Connection_NOK;
+                Pbar_getInfo.Value = job.Progress;
+                Pbar_SaveComentSAV.Value = job.Progress;
+                Pbar_SaveComentCustomer.Value = job.Progress;
+                Pbar_SaveComentSAVHTA.Value = job.Progress;
+                Pbar_Boot.Value = job.Progress;
+                PourcentageRcvFileXml.Content = job.Progress + " %";
+                lbl_Adress.Content = "0x" + job.BootAddress.ToString("X8");
+                lbl_statHex.Content = job.BootStatus.ToString();
+            }));
         }
 
         /// <summary>
@@ -526,9 +541,9 @@ namespace Dorveza.View
 
                         // add the table to paragraphe.
                         // This one is not needed but it can be usefull if we need add some information.
-                        Paragraph p = new Paragraph("Graph display", new iTextSharp.text.Font(iTextSharp.text.Font.FontFamily.TIMES_ROMAN, 28, iTextSharp.text.Font.BOLD));
-                        Paragraph p2 = new Paragraph(System.DateTime.Now.ToLongDateString(), new iTextSharp.text.Font(iTextSharp.text.Font.FontFamily.TIMES_ROMAN, 14));
-                        Paragraph p3 = new Paragraph("(SN: " + ((Job)FindResource("Metier")).Serial + ")", new iTextSharp.text.Font(iTextSharp.text.Font.FontFamily.TIMES_ROMAN, 10));
+                        Paragraph p = new Paragraph("Graph display", new iTextSharp.text.Font(iTextSharp.text.Font.TIMES_ROMAN, 28, iTextSharp.text.Font.BOLD));
+                        Paragraph p2 = new Paragraph(System.DateTime.Now.ToLongDateString(), new iTextSharp.text.Font(iTextSharp.text.Font.TIMES_ROMAN, 14));
+                        Paragraph p3 = new Paragraph("(SN: " + ((Job)FindResource("Metier")).Serial + ")", new iTextSharp.text.Font(iTextSharp.text.Font.TIMES_ROMAN, 10));
                         Paragraph p1 = new Paragraph();
                         p.IndentationLeft = 150;
                         doc.Add(p);
@@ -536,19 +551,19 @@ namespace Dorveza.View
                         doc.Add(p2);
                         p3.IndentationLeft = 180;
                         doc.Add(p3);
-                        p1.Add(Chunk.NEWLINE);
-                        p1.Add(Chunk.NEWLINE);
-                        p1.Add(Chunk.NEWLINE);
-                        p1.Add(Chunk.NEWLINE);
-                        p1.Add(Chunk.NEWLINE);
-                        p1.Add(Chunk.NEWLINE);
-                        p1.Add(Chunk.NEWLINE);
+                        p1.Add(Chunk.Newline);
+                        p1.Add(Chunk.Newline);
+                        p1.Add(Chunk.Newline);
+                        p1.Add(Chunk.Newline);
+                        p1.Add(Chunk.Newline);
+                        p1.Add(Chunk.Newline);
+                        p1.Add(Chunk.Newline);
                         p1.Add(table_info);
-                        p1.Add(Chunk.NEWLINE);
-                        p1.Add(Chunk.NEWLINE);
-                        p1.Add(Chunk.NEWLINE);
-                        p1.Add(Chunk.NEWLINE);
-                        p1.Add(Chunk.NEWLINE);
+                        p1.Add(Chunk.Newline);
+                        p1.Add(Chunk.Newline);
+                        p1.Add(Chunk.Newline);
+                        p1.Add(Chunk.Newline);
+                        p1.Add(Chunk.Newline);
                         doc.Add(p1);
                         #endregion Module create Header
 
@@ -576,7 +591,7 @@ namespace Dorveza.View
                             // width.
                             gif.ScalePercent(65f);
                             gif.Border = 15;
-                            gif.BorderColor = iTextSharp.text.BaseColor.BLACK;
+                            gif.BorderColor = iTextSharp.text.BaseColor.Black;
                             gif.BorderWidth = 2.0f;
                             doc.Add(gif);
                             // The temporary PNG is removed once the image has been added. If an
@@ -1237,6 +1252,38 @@ namespace Dorveza.View
                 // have their own length.
                 updateGraphe(double_X_I, double_Y_I, double_X_F, double_Y_F, double_X_T, double_Y_T, double_X_P, double_Y_P, double_P.Length);
             }
+        }
+
+        /// <summary>
+        /// Draws the series of the selected curve whose check box is ticked: Current (intensity),
+        /// Strength (torque), VBatt (tension) and Power. Each series is drawn with its own length.
+        /// </summary>
+        public void updateGraphe(double[] x_I, double[] y_I, double[] x_F, double[] y_F, double[] x_T, double[] y_T, double[] x_P, double[] y_P, int nb_Point)
+        {
+            plotter.Children.RemoveAll(typeof(LineGraph));
+            if (DFCheckBoxCurrent.IsChecked == true)
+            {
+                AddLineGraph(x_I, y_I, System.Windows.Media.Colors.Red, ref_langue.CHkit_Intensity);
+            }
+            if (DFCheckBoxStrength.IsChecked == true)
+            {
+                AddLineGraph(x_F, y_F, System.Windows.Media.Colors.Blue, ref_langue.CHkit_Force);
+            }
+            if (DFCheckBoxVbat.IsChecked == true)
+            {
+                AddLineGraph(x_T, y_T, System.Windows.Media.Colors.Green, ref_langue.CHkit_Tension);
+            }
+            if (DFCheckBoxPower.IsChecked == true)
+            {
+                AddLineGraph(x_P, y_P, System.Windows.Media.Colors.Orange, ref_langue.CHkit_Powers);
+            }
+        }
+
+        private void AddLineGraph(double[] x, double[] y, System.Windows.Media.Color color, string description)
+        {
+            EnumerableDataSource<System.Windows.Point> source = new EnumerableDataSource<System.Windows.Point>(x.Zip(y, (X, Y) => new System.Windows.Point(X, Y)));
+            source.SetXYMapping(point => point);
+            plotter.AddLineGraph(source, color, 2, description);
         }
 
         private void dataGrid1_SelectionChanged(object sender, SelectionChangedEventArgs e)
