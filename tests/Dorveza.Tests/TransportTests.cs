@@ -106,7 +106,10 @@ namespace Dorveza.Tests
             Assert.True(usb.USB_SendData(Request(9, READ, ""), 500));
             Assert.Equal("abc", Encoding.ASCII.GetString(usb.USB_ReceiveData(500, out count, out id)));
             Assert.Equal(9, id);
-            usb.USB_Disconnect();
+
+            CrimpTool.Unplug();
+            Assert.Equal(USB.DeviceState.Disconnected, usb.Status);
+            Assert.False(usb.USB_SendData(Request(9, READ, ""), 500));
         }
 
         [Fact]
@@ -122,6 +125,10 @@ namespace Dorveza.Tests
             Assert.True(bt.SearchDevices());
             WaitFor(() => found != null);
             Assert.Equal(new[] { "Dual_SPP" }, found);
+            WaitFor(() => bt.ConnectDevice("Other_SPP"));
+            WaitFor(() => state != WinBluetoothMelvanix.DeviceState.Thread_Busy);
+            Assert.Equal(WinBluetoothMelvanix.DeviceState.Disconnected, state);
+            state = WinBluetoothMelvanix.DeviceState.Thread_Busy;
             WaitFor(() => bt.ConnectDevice("Dual_SPP"));
             WaitFor(() => state != WinBluetoothMelvanix.DeviceState.Thread_Busy);
             Assert.Equal(WinBluetoothMelvanix.DeviceState.Connected, state);
