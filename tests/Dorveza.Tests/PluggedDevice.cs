@@ -19,6 +19,8 @@ namespace Dorveza.Tests
 
         protected PluggedDevice()
         {
+            // Like the page's UI thread, so that the Bluetooth worker reports back to this thread.
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             CrimpTool.Unplug();
             CrimpTool.Clear();
         }
@@ -28,10 +30,7 @@ namespace Dorveza.Tests
             CrimpTool.Unplug();
         }
 
-        /// <summary>
-        /// Waits as a UI thread does, pumping messages: a WinForms control made on this thread
-        /// sends the Bluetooth worker's results back to it.
-        /// </summary>
+        /// <summary>Waits as a UI thread does, pumping messages.</summary>
         protected static void WaitFor(Func<bool> condition)
         {
             DateTime end = DateTime.Now.AddSeconds(10);
