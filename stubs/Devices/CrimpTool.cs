@@ -225,12 +225,9 @@ namespace Devices
                     new Thread(Serve) { IsBackground = true }.Start(link);
                 }
             }
-            catch (SocketException)
+            catch (Exception)
             {
-                // The listener was stopped by Unplug.
-            }
-            catch (ObjectDisposedException)
-            {
+                // The listener was stopped by Unplug, maybe before this thread first waited on it.
             }
         }
 
