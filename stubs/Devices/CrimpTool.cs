@@ -4,6 +4,7 @@
 // stand-ins of this folder all reach this one device; tests and examples plug it, fill its
 // files and read and set its registers through the members below.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -184,6 +185,28 @@ namespace Devices
             }
             Tuple<string, DateTime, string> file = files.FirstOrDefault(f => f.Item1 == data);
             return file != null ? file.Item3 : Register(cmd);
+        }
+
+        /// <summary>
+        /// Waits up to timeout ms (Timeout.Infinite: without end) for the next answer packet, in short
+        /// steps so that a removal ends the wait early; null on timeout or once alive() is false.
+        /// </summary>
+        internal static byte[] Take(BlockingCollection<byte[]> packets, int timeout, Func<bool> alive)
+        {
+            byte[] packet;
+            DateTime end = timeout == Timeout.Infinite ? DateTime.MaxValue : DateTime.Now.AddMilliseconds(timeout);
+            while (alive())
+            {
+                if (packets.TryTake(out packet, 20))
+                {
+                    return packet;
+                }
+                if (DateTime.Now >= end)
+                {
+                    break;
+                }
+            }
+            return null;
         }
 
         /// <summary>Parses a host frame 0x24, length, payload, 0xCA; null when it is not one.</summary>

@@ -93,17 +93,7 @@ namespace LibUsbDotNet
         /// <summary>Waits up to timeout ms for the next packet; null when none came.</summary>
         internal byte[] Take(int timeout)
         {
-            byte[] packet;
-            DateTime end = DateTime.Now.AddMilliseconds(timeout);
-            do
-            {
-                if (inPackets.TryTake(out packet, 20))
-                {
-                    return packet;
-                }
-            }
-            while (IsOpen && DateTime.Now < end);
-            return null;
+            return CrimpTool.Take(inPackets, timeout, () => IsOpen);
         }
     }
 

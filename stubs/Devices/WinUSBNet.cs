@@ -3,6 +3,7 @@
 // The host writes 0x24, length, payload, 0xCA; each answer packet is 64 bytes (CrimpTool.Frame).
 using System;
 using System.Collections.Concurrent;
+using System.Threading;
 using System.Windows.Forms;
 using Devices;
 
@@ -84,23 +85,14 @@ namespace MadWizard.WinUSBNet
 
         internal int Read(byte[] buffer, int offset, int length, int timeout)
         {
-            byte[] packet;
-            // Waits in short steps so that a removal ends the wait early.
-            DateTime end = DateTime.Now.AddMilliseconds(timeout > 0 ? timeout : int.MaxValue / 2);
-            while (Alive)
+            byte[] packet = CrimpTool.Take(inPackets, timeout > 0 ? timeout : Timeout.Infinite, () => Alive);
+            if (packet == null)
             {
-                if (inPackets.TryTake(out packet, 20))
-                {
-                    int count = Math.Min(length, packet.Length);
-                    Array.Copy(packet, 0, buffer, offset, count);
-                    return count;
-                }
-                if (DateTime.Now >= end)
-                {
-                    throw new USBException("Pipe transfer timed out.");
-                }
+                throw new USBException(Alive ? "Pipe transfer timed out." : "Device is not connected.");
             }
-            throw new USBException("Device is not connected.");
+            int count = Math.Min(length, packet.Length);
+            Array.Copy(packet, 0, buffer, offset, count);
+            return count;
         }
 
         public void Dispose()
