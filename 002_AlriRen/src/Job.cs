@@ -244,10 +244,7 @@ namespace AlriRen
             usbNotifText.Text = USB_Status ? "Connected: " + usb.GetProductString() : "Disconnected";
             if (USB_Status && !isUsbInitializing)
             {
-                lock (operation)
-                {
-                    RefreshFileList();
-                }
+                RefreshFileList();
             }
         }
 
@@ -286,10 +283,7 @@ namespace AlriRen
             BT_Status = status == WinBluetoothMelvanix.DeviceState.Connected;
             if (BT_Status)
             {
-                lock (operation)
-                {
-                    RefreshFileList();
-                }
+                RefreshFileList();
             }
         }
 
@@ -599,20 +593,23 @@ namespace AlriRen
         /// <summary>Lists the device's recorded crimp files, one "name;date" line each.</summary>
         private bool RefreshFileList()
         {
-            string list = Read((byte)msg.CrimpFile, "*");
-            if (list == null)
+            lock (operation)
             {
-                return false;
+                string list = Read((byte)msg.CrimpFile, "*");
+                if (list == null)
+                {
+                    return false;
+                }
+                FileList.Clear();
+                foreach (string line in list.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    string[] parts = line.Split(';');
+                    FilesCrimpName file = new FilesCrimpName(parts[0], FileList.Count);
+                    file.DateFile = parts.Length > 1 ? parts[1] : "";
+                    FileList.Add(file);
+                }
+                return true;
             }
-            FileList.Clear();
-            foreach (string line in list.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
-            {
-                string[] parts = line.Split(';');
-                FilesCrimpName file = new FilesCrimpName(parts[0], FileList.Count);
-                file.DateFile = parts.Length > 1 ? parts[1] : "";
-                FileList.Add(file);
-            }
-            return true;
         }
 
         /// <summary>Downloads the named crimp file and shows its curves instead of the current ones.</summary>
