@@ -25,11 +25,13 @@ namespace Dorveza.Tests
             Str_max_errorKey, DAIGCOUNT, tmc_t7_sup
         };
 
-        const string TwoCurves =
-            "<CrimpFile>" +
+        const string FirstCurve =
             "<Curve Number=\"7\" Date=\"2026-03-01 08:30:05\" GPS=\"4512.3456,N,00512.3456,E\" Return_Type=\"1\" Temperature=\"-5\" VBatt=\"18\" Error_Type=\"ERROR_NO_ERROR\" P_Max=\"900\" Time_duration=\"1200\">" +
             "<Point T=\"0\" I=\"1.5\" F=\"10\" U=\"18000\" P=\"27\"/><Point T=\"10\" I=\"12.25\" F=\"80\" U=\"17500\" P=\"214.5\"/><Point T=\"20\" I=\"3\" F=\"40\" U=\"17900\" P=\"53.7\"/>" +
-            "</Curve>" +
+            "</Curve>";
+
+        const string TwoCurves =
+            "<CrimpFile>" + FirstCurve +
             "<Curve Number=\"8\" Date=\"2026-03-01 08:31:00\" GPS=\"\" Return_Type=\"0\" Temperature=\"21\" VBatt=\"17\" Error_Type=\"ERROR_TEMPERATURE\" P_Max=\"100\" Time_duration=\"800\">" +
             "<Point T=\"0\" I=\"2\" F=\"5\" U=\"17000\" P=\"34\"/>" +
             "</Curve>" +
@@ -199,8 +201,7 @@ namespace Dorveza.Tests
         [Fact]
         public void CrimpFiles_AreListedOnConnection_DownloadedAndSaved()
         {
-            string older = "<CrimpFile>" + TwoCurves.Substring(11, TwoCurves.IndexOf("</Curve>") - 3) + "</CrimpFile>";
-            CrimpTool.AddFile("crimp_01.xml", new DateTime(2026, 1, 5, 10, 0, 0), older);
+            CrimpTool.AddFile("crimp_01.xml", new DateTime(2026, 1, 5, 10, 0, 0), "<CrimpFile>" + FirstCurve + "</CrimpFile>");
             CrimpTool.AddFile("crimp_02.xml", new DateTime(2026, 3, 1, 8, 31, 0), TwoCurves);
             string path = Path.GetTempFileName();
             Plug();
