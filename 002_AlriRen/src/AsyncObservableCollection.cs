@@ -28,15 +28,16 @@ namespace AlriRen
         {
             try 
             { 
-                if (SynchronizationContext.Current == _synchronizationContext)
+                if (_synchronizationContext == null || SynchronizationContext.Current == _synchronizationContext)
                 {
                     // Execute the CollectionChanged event on the current thread
                     RaiseCollectionChanged(e);
                 }
                 else
                 {
-                    // Post the CollectionChanged event on the creator thread
-                    _synchronizationContext.Post(RaiseCollectionChanged, e);
+                    // Send the CollectionChanged event to the creator thread and wait for it, so
+                    // that the list does not change again before the notice is handled
+                    _synchronizationContext.Send(RaiseCollectionChanged, e);
                 }
             }
             catch (Exception ex)
@@ -62,7 +63,7 @@ namespace AlriRen
         {
             try
             {
-                if (SynchronizationContext.Current == _synchronizationContext)
+                if (_synchronizationContext == null || SynchronizationContext.Current == _synchronizationContext)
                 {
                     // Execute the PropertyChanged event on the current thread
                     RaisePropertyChanged(e);
@@ -98,7 +99,7 @@ namespace AlriRen
             // is still raised.
             if (index < 0 || index > Count || index + count > Count)
             {
-                throw new ArgumentNullException("collection");
+                throw new ArgumentOutOfRangeException("index");
             }
 
             for (int i = 0; i < count; i++)
@@ -109,7 +110,8 @@ namespace AlriRen
                 Items.RemoveAt(index);
             }
             
-            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, Enumerable.ToList(this)));
+            // One Reset notice, since views take no multi-item Remove.
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
     }
 }

@@ -2880,6 +2880,7 @@ namespace AlriRen
             DG_ForceMin = "Min Strength";
             DG_IntensityMax = "Max Current (A)";
             DG_IntensityMin = "Min Current (A)";
+            DG_PowerMax = "Max Power (W)";
             DG_TensionMax = "Max VBat (mV)";
             DG_TensionMin = "Min Vbat (mV)";
             DG_Filename = "File name";
@@ -2910,13 +2911,13 @@ namespace AlriRen
             Main_LanguagePo = "Portuguese";
             Main_LanguagePol = "Polish";
             Connection_State = "Connection Status";
-            vieKOHTA = "Counter <= 0 : Sales service return";
-            vieOKHTA = "Counter > 500 : OK";
-            vieSurvHTA = "Counter <= 500 : Warning";
-            vieKO = "Counter <= 0 : Sales service return";
-            vieOK = "Counter > 1000 : OK";
-            vieSurv = "Counter <= 1000 : Warning";
-            life = "Tool life counter";
+            VieKOHTA = "Counter <= 0 : Sales service return";
+            VieOKHTA = "Counter > 500 : OK";
+            VieSurvHTA = "Counter <= 500 : Warning";
+            VieKO = "Counter <= 0 : Sales service return";
+            VieOK = "Counter > 1000 : OK";
+            VieSurv = "Counter <= 1000 : Warning";
+            Life = "Tool life counter";
             Connection_OK = "Connected";
             Connection_NOK = "Not connected";
             
@@ -3029,12 +3030,12 @@ namespace AlriRen
                         Type = lookingHeaderXML(xlmDoc, "type", Type);
                         Serial_Number = lookingHeaderXML(xlmDoc, "serial_Number", Serial_Number);
                         Firmwar = lookingHeaderXML(xlmDoc, "firmwar", Firmwar);
-						Temperature = lookingHeaderXML(xlmDoc, "Temperature", "Temperature");    
+						Temperature = lookingHeaderXML(xlmDoc, "Temperature", Temperature);    
                         Warranty_Information = lookingHeaderXML(xlmDoc, "warranty_Information", Warranty_Information);
                         Beginning = lookingHeaderXML(xlmDoc, "beginning", Beginning);
                         Using_time = lookingHeaderXML(xlmDoc, "using_time", Using_time);
 						Nbr_Cycles = lookingHeaderXML(xlmDoc, "Nbr_Cycles", Nbr_Cycles);
-                        Counter_SAV = lookingHeaderXML(xlmDoc, "Counter_SAV", "Counter_SAV");   
+                        Counter_SAV = lookingHeaderXML(xlmDoc, "Counter_SAV", Counter_SAV);   
                         Synchronisation = lookingHeaderXML(xlmDoc, "synchronisation", Synchronisation);     
                         PC_Date = lookingHeaderXML(xlmDoc, "PC_Date", PC_Date);   
                         Tool_Date = lookingHeaderXML(xlmDoc, "Tool_Date", Tool_Date);   
@@ -3222,7 +3223,8 @@ namespace AlriRen
                     ID_Language = System.Convert.ToUInt32(nodeListSelectedLanguage[0].Attributes.GetNamedItem("Id").Value);
                     XmlNodeList nodeListItemLanguage = xlmDoc.GetElementsByTagName("ItemLanguage");
                     // Each ItemLanguage needs the Id, languageName and NameFileXml attributes.
-                    // Entries are appended to the list on every call.
+                    // The list is read afresh on every call.
+                    Language_InfoList.Clear();
                     for(int i=0;i<nodeListItemLanguage.Count;i++)
                     {
                         UInt32 tmpID = System.Convert.ToUInt32(nodeListItemLanguage[i].Attributes.GetNamedItem("Id").Value);

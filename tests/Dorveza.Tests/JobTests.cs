@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using AlriRen;
 using Devices;
@@ -352,6 +355,46 @@ namespace Dorveza.Tests
                 job.getCrimpFileNew("crimp_01.xml");
                 Assert.Equal("No device connected.", job.ErrorMessage);
             }
+        }
+
+        [Fact]
+        public void ListNotices_ReplayedByAListener_KeepItInStepWithTheList()
+        {
+            AsyncObservableCollection<int> list = new AsyncObservableCollection<int>(Enumerable.Range(0, 6));
+            List<int> mirror = list.ToList();
+            bool inStep = true;
+            list.CollectionChanged += (sender, e) =>
+            {
+                if (e.Action == NotifyCollectionChangedAction.Add)
+                {
+                    mirror.InsertRange(e.NewStartingIndex, e.NewItems.Cast<int>());
+                }
+                else if (e.Action == NotifyCollectionChangedAction.Remove)
+                {
+                    mirror.RemoveRange(e.OldStartingIndex, e.OldItems.Count);
+                }
+                else if (e.Action == NotifyCollectionChangedAction.Reset)
+                {
+                    mirror = list.ToList();
+                }
+                inStep &= mirror.Count == list.Count;
+            };
+
+            list.RemoveRange(2, 3);
+            Assert.Equal(new[] { 0, 1, 5 }, mirror);
+
+            // As a transport thread would add to a list that the page's thread shows.
+            Thread adder = new Thread(() =>
+            {
+                for (int i = 0; i < 20; i++)
+                {
+                    list.Add(i);
+                }
+            });
+            adder.Start();
+            WaitFor(() => !adder.IsAlive && mirror.Count == list.Count);
+            Assert.True(inStep);
+            Assert.Equal(list, mirror);
         }
     }
 }

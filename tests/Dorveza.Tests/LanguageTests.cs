@@ -32,6 +32,7 @@ namespace Dorveza.Tests
             Assert.Equal("0", SelectedId(index));
             Assert.Equal("Général", langue.Main_General);
             Assert.Equal("Affichage", langue.Main_Analyse);
+            Assert.Equal(9, langue.Language_InfoList.Count);
 
             File.Move(polish, polish + ".away");
             try
