@@ -230,8 +230,8 @@ namespace AlriRen
         {
             usbNotifText = notifierText;
             usb.status_notif = USB_StatusChanged;
-            // WinUSB reports a device found at start-up before its pipes are ready, so the file
-            // list is read once USB_Initialize has returned.
+            // WinUSB reports a device found at start-up, and the state is written again below, so
+            // the file list is read once, after USB_Initialize has returned.
             isUsbInitializing = true;
             usb.USB_Initialize(notifierText);
             isUsbInitializing = false;

@@ -49,11 +49,10 @@ namespace LannoLix
 
             if (status_notif != null)
             {
-                // Subscribers hear about the disconnect before the device is disposed. Nothing is
-                // released when no handler is attached.
+                // Subscribers hear about the disconnect before the device is disposed.
                 status_notif(_Status);
-                USB_Disconnect();
             }
+            USB_Disconnect();
         }
 
         private void Notifer_Arrival(object sender, USBEvent e)
@@ -102,16 +101,16 @@ namespace LannoLix
                     {
 
                         _Status = DeviceState.Connected;
-                        if (status_notif != null)
-                        {
-                            status_notif(_Status);
-                        }
 
                         // Only the first interface is used. Its pipes are flushed so that data
                         // left over from an earlier session is not read as a reply.
                         _iface = _USB_Device.Interfaces[0];
                         _iface.InPipe.Flush();
                         _iface.OutPipe.Flush();
+                        if (status_notif != null)
+                        {
+                            status_notif(_Status);
+                        }
                         ret = true;
                     }
                 }
@@ -182,10 +181,9 @@ namespace LannoLix
         }
 
         /// <summary>
-        /// Because the field is static, every instance shares one reader thread slot, and starting
-        /// interrupt mode on one instance stops the thread of another.
+        /// Each instance has its own reader thread, stopped through its own flag.
         /// </summary>
-        private static Thread _threadInterrupt;
+        private Thread _threadInterrupt;
         private bool _enableInterrupte;
 
         private static void threadCallback(object Obj)
@@ -211,10 +209,10 @@ namespace LannoLix
                             dataReaded = UsbHid._iface.InPipe.Read(Rxbuffer, 0, UsbHid.u16BufMaxLen);
                             if (dataReaded != 0)
                             {
-                                // The whole 64-byte buffer is queued, not just the dataReaded
-                                // bytes, so callers receive trailing zeros after a short packet.
-                                byte[] ObjSend = new byte[Rxbuffer.Length];
-                                Array.Copy(Rxbuffer, ObjSend, Rxbuffer.Length);
+                                // Only the dataReaded bytes are queued, so a short packet keeps
+                                // its own length.
+                                byte[] ObjSend = new byte[dataReaded];
+                                Array.Copy(Rxbuffer, ObjSend, dataReaded);
 
                                 UsbHid.RecFramesQueue.Enqueue(ObjSend);
                             }
@@ -249,7 +247,7 @@ namespace LannoLix
                     }
                     _threadInterrupt = null;
                     _enableInterrupte = true;
-                    _threadInterrupt = new Thread(new ParameterizedThreadStart(threadCallback));
+                    _threadInterrupt = new Thread(new ParameterizedThreadStart(threadCallback)) { IsBackground = true };
                     _threadInterrupt.Start(this);
                 }
                 catch (Exception e)
@@ -437,6 +435,12 @@ namespace LannoLix
                 {
 
                 }
+            }
+            USB_Disconnect();
+            if (_USB_Notifer != null)
+            {
+                _USB_Notifer.Dispose();
+                _USB_Notifer = null;
             }
         }
 

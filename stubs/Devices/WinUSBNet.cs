@@ -153,8 +153,8 @@ namespace MadWizard.WinUSBNet
 
     public delegate void USBEventHandler(object sender, USBEvent e);
 
-    /// <summary>Raises Arrival and Removal when the crimp tool stand-in is plugged or unplugged, until its control is disposed.</summary>
-    public class USBNotifier
+    /// <summary>Raises Arrival and Removal when the crimp tool stand-in is plugged or unplugged, until it or its control is disposed.</summary>
+    public class USBNotifier : IDisposable
     {
         public event USBEventHandler Arrival;
         public event USBEventHandler Removal;
@@ -162,7 +162,12 @@ namespace MadWizard.WinUSBNet
         public USBNotifier(Control control, string guid)
         {
             CrimpTool.PlugChanged += OnPlugChanged;
-            control.Disposed += (sender, e) => CrimpTool.PlugChanged -= OnPlugChanged;
+            control.Disposed += (sender, e) => Dispose();
+        }
+
+        public void Dispose()
+        {
+            CrimpTool.PlugChanged -= OnPlugChanged;
         }
 
         void OnPlugChanged(bool arrival)

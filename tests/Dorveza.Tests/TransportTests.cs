@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using DA_USB;
 using Devices;
@@ -78,6 +79,39 @@ namespace Dorveza.Tests
                 });
                 usb.USB_Set_Polling();
                 Assert.Equal(content, received.ToString());
+            }
+        }
+
+        [Fact]
+        public void WinUsb_TwoInstancesRunTheirOwnReaders_AndDisposeReleasesDeviceAndNotifier()
+        {
+            using (TextBox notifier = new TextBox())
+            {
+                CrimpTool.Plug(Vid, Pid, null);
+                WinUSB first = new WinUSB(Guid, Vid, Pid);
+                WinUSB second = new WinUSB(Guid, Vid, Pid);
+                List<WinUSB.DeviceState> states = new List<WinUSB.DeviceState>();
+                first.status_notif = states.Add;
+                second.status_notif = state => { };
+                first.USB_Initialize(notifier);
+                second.USB_Initialize(notifier);
+
+                first.USB_Set_Interrupt(0);
+                Thread start = new Thread(() => second.USB_Set_Interrupt(0));
+                start.Start();
+                bool started = start.Join(3000);
+                first.USB_Set_Polling();
+                start.Join();
+                second.USB_Set_Polling();
+                Assert.True(started);
+
+                states.Clear();
+                first.USB_dispose();
+                Assert.Null(first.USB_Device);
+                CrimpTool.Unplug();
+                CrimpTool.Plug(Vid, Pid, null);
+                Assert.Empty(states);
+                Assert.Null(first.USB_Device);
             }
         }
 
