@@ -84,9 +84,9 @@ namespace WinBluetooth
         String NameDevice = "Dual_SPP";
 
         /// <summary>
-        /// Static, so all instances share one reader thread handle.
+        /// Each instance has its own reader thread, stopped through its own flag.
         /// </summary>
-        static Thread _threadInterrupt;
+        Thread _threadInterrupt;
         bool _enableInterrupte = false;
 
         public BluetoothClient bluetooth;
@@ -148,16 +148,15 @@ namespace WinBluetooth
                 return false;
             }
 
-            // _CmdBG is set before the busy check. A refused request therefore still changes the
-            // branch that the running worker reports on when it completes.
-            _CmdBG = CmdBg.Discovery;
-
+            // _CmdBG is set after the busy check, so a refused request leaves the branch that the
+            // running worker reports on when it completes.
             if (bwDiscoverDevices.IsBusy)
             {
                 NotificationDiscovery(null, CmdBgState.Thread_Busy, "");
                 return false;
             }
 
+            _CmdBG = CmdBg.Discovery;
             bwDiscoverDevices.RunWorkerAsync();
             return true;
         }
@@ -171,14 +170,13 @@ namespace WinBluetooth
                 return false;
             }
 
-            _CmdBG = CmdBg.Try_Connect;
-
             if (bwDiscoverDevices.IsBusy)
             {
                 NotificationDiscovery(null, CmdBgState.Thread_Busy, "");
                 return false;
             }
 
+            _CmdBG = CmdBg.Try_Connect;
             bwDiscoverDevices.RunWorkerAsync();
             return true;
         }
@@ -201,11 +199,8 @@ namespace WinBluetooth
                         {
                             if (bluetooth != null)
                             {
-                                if (bluetooth.Connected)
-                                {
-                                    bluetooth.Close();
-                                    bluetooth.Dispose();
-                                }
+                                bluetooth.Close();
+                                bluetooth.Dispose();
                             }
                             bluetooth = new BluetoothClient();
 
@@ -279,13 +274,14 @@ namespace WinBluetooth
             catch (Exception exp)
             {
                 e.Result = false;
+                _DeviceState = DeviceState.Error_unknown;
                 NotificationDiscovery(null, CmdBgState.Exception_Err, exp.Message);
             }
         }
 
         /// <summary>
         /// Runs after the worker finishes. If discovery threw before the list was assigned,
-        /// BTDeviceInfos can be null here.
+        /// BTDeviceInfos is null and the worker has already reported the exception.
         /// </summary>
         void bwDiscoverDevices_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
@@ -293,6 +289,10 @@ namespace WinBluetooth
             {
                 case CmdBg.Discovery:
                     {
+                        if (BTDeviceInfos == null)
+                        {
+                            break;
+                        }
                         List<String> mylist = new List<string>();
                         foreach (BluetoothDeviceInfo devicetmp in BTDeviceInfos)
                         {
@@ -473,6 +473,8 @@ namespace WinBluetooth
             try
             {
                 bluetooth.Close();
+                // A closed client cannot connect again, so a new one waits for the next connection.
+                bluetooth = new BluetoothClient();
                 // Removing the device also drops its pairing, so the next connection pairs again
                 // with the PIN.
                 BluetoothSecurity.RemoveDevice(DeviceAddress);
@@ -561,7 +563,7 @@ namespace WinBluetooth
                     // once.
                     _enableInterrupte = true;
 
-                    _threadInterrupt = new Thread(threadCallback);
+                    _threadInterrupt = new Thread(threadCallback) { IsBackground = true };
                     _threadInterrupt.Start(this);
                 }
                 catch (Exception )
@@ -600,9 +602,9 @@ namespace WinBluetooth
         }
 
         /// <summary>
-        /// Background reader. Each non-empty read is queued as a full 64-byte copy, whatever the
-        /// real byte count was. The queue holds raw chunks, not parsed frames, so the length
-        /// reported by BT_ReceiveData_Interrupt is always 64.
+        /// Background reader. Each non-empty read is queued as a copy of the bytes it returned.
+        /// The queue holds raw chunks, not parsed frames, so the length reported by
+        /// BT_ReceiveData_Interrupt is the byte count of one read.
         /// </summary>
         private static void threadCallback(Object Obj)
         {
@@ -629,9 +631,9 @@ namespace WinBluetooth
 
                             if (nbRead != 0)
                             {
-                                Byte[] mybuff = new byte[buff.Length];
+                                Byte[] mybuff = new byte[nbRead];
 
-                                Array.Copy(buff, mybuff, buff.Length);
+                                Array.Copy(buff, mybuff, nbRead);
 
                                 myObj.RecFramesQueue.Enqueue(mybuff);
 

@@ -157,6 +157,7 @@ namespace Dorveza.Tests
             bt.status_notif = s => state = s;
 
             Assert.True(bt.SearchDevices());
+            Assert.False(bt.ConnectDevice("Dual_SPP"));
             WaitFor(() => found != null);
             Assert.Equal(new[] { "Dual_SPP" }, found);
             WaitFor(() => bt.ConnectDevice("Other_SPP"));
@@ -173,7 +174,55 @@ namespace Dorveza.Tests
             Assert.True(bt.BT_SendData(Request(11, READ, ""), 500));
             Assert.Equal("bt", Encoding.ASCII.GetString(bt.BT_ReceiveData(1000, out count, out id)));
             Assert.Equal("bt", CrimpTool.Register(11));
+
             bt.BT_Disconnect();
+            state = WinBluetoothMelvanix.DeviceState.Thread_Busy;
+            WaitFor(() => bt.ConnectDevice("Dual_SPP"));
+            WaitFor(() => state != WinBluetoothMelvanix.DeviceState.Thread_Busy);
+            Assert.Equal(WinBluetoothMelvanix.DeviceState.Connected, state);
+            Assert.True(bt.BT_SendData(Request(11, READ, ""), 500));
+            Assert.Equal("bt", Encoding.ASCII.GetString(bt.BT_ReceiveData(1000, out count, out id)));
+
+            bt.BT_Disconnect();
+            CrimpTool.Unplug();
+            state = WinBluetoothMelvanix.DeviceState.Thread_Busy;
+            WaitFor(() => bt.ConnectDevice("Dual_SPP"));
+            WaitFor(() => state != WinBluetoothMelvanix.DeviceState.Thread_Busy);
+            Assert.NotEqual(WinBluetoothMelvanix.DeviceState.Connected, state);
+        }
+
+        static WinBluetoothMelvanix ConnectedBluetooth()
+        {
+            WinBluetoothMelvanix bt = new WinBluetoothMelvanix("Dual_SPP");
+            bool found = false, connected = false;
+            bt.discovery_notif = (devices, sts, msg) => found |= sts == WinBluetoothMelvanix.CmdBgState.Discovery_OK;
+            bt.status_notif = s => connected = s == WinBluetoothMelvanix.DeviceState.Connected;
+            bt.SearchDevices();
+            WaitFor(() => found);
+            WaitFor(() => bt.ConnectDevice("Dual_SPP"));
+            WaitFor(() => connected);
+            return bt;
+        }
+
+        [Fact]
+        public void Bluetooth_TwoInstancesRunTheirOwnReaders()
+        {
+            CrimpTool.Plug(Vid, Pid, "Dual_SPP");
+            WinBluetoothMelvanix first = ConnectedBluetooth();
+            WinBluetoothMelvanix second = ConnectedBluetooth();
+
+            first.BT_Set_Interrupt(0);
+            Thread start = new Thread(() => second.BT_Set_Interrupt(0));
+            start.Start();
+            bool started = start.Join(3000);
+            Thread stopFirst = new Thread(first.BT_Set_Polling);
+            stopFirst.Start();
+            start.Join();
+            second.BT_Set_Polling();
+            stopFirst.Join();
+            Assert.True(started);
+            first.BT_Disconnect();
+            second.BT_Disconnect();
         }
     }
 }
