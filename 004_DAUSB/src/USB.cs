@@ -145,7 +145,6 @@ namespace DA_USB
                         wholeUsbDevice.ClaimInterface(0);
                     }
 
-                    _Status = DeviceState.Connected;
                     reader = _USB_Device.OpenEndpointReader(ReadEndpointID.Ep01);
                     writer = _USB_Device.OpenEndpointWriter(WriteEndpointID.Ep01);
                     // The read buffer holds u16MinFrameToRec frames of 64 bytes each; with the
@@ -160,6 +159,8 @@ namespace DA_USB
                     // reception.
                     reader.DataReceivedEnabled = false;  //We don't want interrupts...
 
+                    // Connected only once the reader and writer are open.
+                    _Status = DeviceState.Connected;
                     if (status_notif != null)
                     {
                         status_notif();
@@ -343,9 +344,14 @@ namespace DA_USB
                 // Cancels any pending transfer on this reader before the synchronous read.
                 reader.Abort();
 
-                // The returned error code and byte count are not checked, so the header is parsed
-                // from whatever the buffer holds.
+                // A failed or timed-out read gives no frame.
                 ec = reader.Read(readBuffer, 0, u16BufMaxLen, timeout, out BytesReadCurrentTransfer);
+                if (ec != ErrorCode.None)
+                {
+                    nb_data_read = 0;
+                    Frame_Id = 0;
+                    return null;
+                }
 
                 // The first byte of each read is the payload length and the second is the frame
                 // id; payload starts at offset 2. With a 64-byte buffer, a length byte of 10 gives
@@ -379,9 +385,9 @@ namespace DA_USB
 
         private void OnDeviceNotifyEvent(object sender, DeviceNotifyEventArgs e)
         {
-            // Events for other devices are ignored; removal closes the handle and arrival reopens
-            // it with the stored ids.
-            if (e.Device.IdVendor == _VID && e.Device.IdProduct == _PID)
+            // Events for other devices, and volume or port events that carry no device, are
+            // ignored; removal closes the handle and arrival reopens it with the stored ids.
+            if (e.Device != null && e.Device.IdVendor == _VID && e.Device.IdProduct == _PID)
             {
 
                 switch (e.EventType)
