@@ -83,7 +83,7 @@ namespace Dorveza
             frame1.Content = tabPage;
 
             //Initialisation de la couleur des Boutons principaux
-            ButtonAnalyse.Background = ColorInactive;
+            ButtonAnalyse.Background = ColorActive;
             ButtonClient.Background = ColorInactive;
             ButtonParam.Background = ColorInactive;
             ButtonMaintence.Background = ColorInactive;
@@ -91,7 +91,7 @@ namespace Dorveza
             Buttonbluetooth.Background = ColorInactive;
             // Every view handler sets all seven view buttons, one active and six inactive. A new
             // view button must be added to each handler.
-            ButtonTestBENCH.Background = ColorActive;
+            ButtonTestBENCH.Background = ColorInactive;
 
             ButtonTestBENCH.Visibility = Visibility.Hidden;
             //mise en beauté des bords de bouton

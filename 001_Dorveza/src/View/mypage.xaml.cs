@@ -155,7 +155,12 @@ namespace Dorveza.View
 
         private void analyse1_Loaded(object sender, RoutedEventArgs e)
         {
-            // create the timer and call the function ProcessTimer every second
+            // create the timer and call the function ProcessTimer every second; a page loaded
+            // again replaces the timer of its previous load
+            if (TimerDetectPort != null)
+            {
+                TimerDetectPort.Dispose();
+            }
             TimerDetectPort = new System.Timers.Timer(1000);
             TimerDetectPort.Elapsed += new System.Timers.ElapsedEventHandler(ProcessTimer);
             TimerDetectPort.Enabled = true;
@@ -218,10 +223,8 @@ namespace Dorveza.View
                 }
                 if (FilterFlag_ByDate)
                 {
-                    // The start bound compares calendar days only. The end bound compares the full
-                    // timestamp against midnight of the end day, so only curves recorded exactly
-                    // at midnight on the end day are kept.
-                    if ((course.Date.Date >= date_Start.Date) && course.Date <= date_End.Date)
+                    // Both bounds compare calendar days only, so the whole end day is kept.
+                    if ((course.Date.Date >= date_Start.Date) && course.Date.Date <= date_End.Date)
                     {
                         is_Okay_D = true;
                     }
@@ -472,9 +475,11 @@ namespace Dorveza.View
             OpenFileDialog openFileDialog = new OpenFileDialog();
             openFileDialog.Filter = "xml file|*.xml";
             openFileDialog.Title = "Save Result Communication frame on xml format file";
-            openFileDialog.ShowDialog();
-            // ShowDialog's result is not checked. After Cancel, FileName is empty and is passed on
-            // as it is.
+            // Cancel keeps the curves shown.
+            if (openFileDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+            {
+                return;
+            }
             fileXlmOpen = openFileDialog.FileName;
 
             // Check if the frame is not currently processed.
@@ -532,7 +537,7 @@ namespace Dorveza.View
                         table_info.AddCell("Return type : " + c.Return_Type.ToString());
                         table_info.AddCell("Number of point : " + c.Nb_Point.ToString());
                         table_info.AddCell("Temp(°C) : " + c.Temperature.ToString());
-                        table_info.AddCell("Return type : " + c.Error_Type);
+                        table_info.AddCell("Error type : " + c.Error_Type);
                         table_info.AddCell("");
                         table_info.AddCell("VBatt(V) : " + c.VBatt.ToString());
                         table_info.AddCell("Imax(A) : " + c.Max_Intensity.ToString());
@@ -862,8 +867,9 @@ namespace Dorveza.View
             System.Windows.Controls.TextBox tbValue = (System.Windows.Controls.TextBox)sender;
             try
             {
-                // The text is normalised to a comma decimal separator before parsing, and
-                // float.Parse uses the current culture. For example "12.5" becomes "12,5".
+                // The text is normalised to a comma decimal separator, and parsed with either
+                // separator read as the decimal point, whatever the culture. For example "12.5"
+                // becomes "12,5".
                 // Assigning Text inside TextChanged raises this handler again, but on that second
                 // pass the text holds no dot, so the replace is a no-op and the recursion stops
                 // after one extra call.
@@ -875,7 +881,7 @@ namespace Dorveza.View
                     // let typing continue where it was.
                     tbValue.SelectionStart = tbValue.Text.Length;
                 }
-                float valuef = float.Parse(buff);
+                float valuef = float.Parse(buff.Replace(',', '.'), CultureInfo.InvariantCulture);
                 // Values above 100 are clamped to "100", which raises TextChanged once more with a
                 // value that no longer exceeds the limit. Text that does not parse, including an
                 // empty box or a lone comma, falls into the empty catch and is left unchanged.
@@ -1317,7 +1323,7 @@ namespace Dorveza.View
             {
                 // The file is opened in append mode, so existing content is kept and the text is
                 // added at its end.
-                using (StreamWriter streamWriter = new StreamWriter(filename, true, encoding))
+                using (StreamWriter streamWriter = new StreamWriter(filename, true, encoding ?? new UTF8Encoding(false)))
                 {
                     streamWriter.Write(txt);
                 }

@@ -25,7 +25,7 @@ namespace OffLine.Installer
             {
                 Directory.SetCurrentDirectory(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location));
                 string quote = "\\cmd.exe";
-                string arg_prefix = "/k DeviceInstall.exe MELVANIX_Crimping.inf";
+                string arg_prefix = "/c DeviceInstall.exe MELVANIX_Crimping.inf";
                 string path = quote;
                 string arguments = arg_prefix;
                 ProcessStartInfo startInfo = new
@@ -88,7 +88,7 @@ namespace OffLine.Installer
                 // names resolve against the install folder.
                 Directory.SetCurrentDirectory(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location));
                 string quote = "\\cmd.exe";
-                string arg_prefix = "/k DeviceInstall.exe MELVANIX_Crimping.inf";
+                string arg_prefix = "/c DeviceInstall.exe MELVANIX_Crimping.inf";
                 string path = quote;
                 string arguments = arg_prefix;
                 // The shell is taken from the install folder, e.g. "C:\App" + "\cmd.exe" gives
@@ -106,8 +106,8 @@ namespace OffLine.Installer
                     using (Process p = Process.Start(startInfo))
                     {
                         Thread.Sleep(5000);
-                        // The /k switch keeps the shell open after the driver installer ends, so
-                        // WaitForExit returns only once that shell is closed.
+                        // The /c switch ends the shell with the driver installer, so WaitForExit
+                        // returns once the installer is done.
                         p.WaitForExit();
                     }
                 }
