@@ -291,11 +291,6 @@ namespace AlriRen
         public void DisposeRessource()
         {
             usb.USB_dispose();
-            if (usb.USB_Device != null)
-            {
-                usb.USB_Device.Dispose();
-                usb.USB_Device = null;
-            }
             usb.Status = WinUSB.DeviceState.Disconnected;
             bluetooth.BT_dispose();
             bluetooth.dispose();
