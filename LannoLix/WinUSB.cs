@@ -17,7 +17,7 @@ namespace LannoLix
         private int _PID;
         private int _VID;
         private string _stringGUID;
-        private USBNotifier _USB_Notifer;
+        private USBNotifier _USB_Notifier;
         private USBDevice _USB_Device;
         private DeviceState _Status;
         
@@ -43,7 +43,7 @@ namespace LannoLix
 
         }
         public Connection_notif status_notif;
-        private void Notifer_Removal(object sender, USBEvent e)
+        private void Notifier_Removal(object sender, USBEvent e)
         {
             _Status = DeviceState.Disconnected;
 
@@ -55,7 +55,7 @@ namespace LannoLix
             USB_Disconnect();
         }
 
-        private void Notifer_Arrival(object sender, USBEvent e)
+        private void Notifier_Arrival(object sender, USBEvent e)
         {
             _Status = DeviceState.Connected;
 
@@ -184,37 +184,37 @@ namespace LannoLix
         /// Each instance has its own reader thread, stopped through its own flag.
         /// </summary>
         private Thread _threadInterrupt;
-        private bool _enableInterrupte;
+        private bool _enableInterrupt;
 
         private static void threadCallback(object Obj)
         {
-            WinUSB UsbHid =(WinUSB) Obj;
+            WinUSB winUsb =(WinUSB) Obj;
 
-            if (UsbHid != null)
+            if (winUsb != null)
             {
-                // The 1500 ms timeout bounds each blocking read, so a cleared _enableInterrupte is
+                // The 1500 ms timeout bounds each blocking read, so a cleared _enableInterrupt is
                 // noticed within about that time and the thread can end.
-                UsbHid._iface.InPipe.Policy.PipeTransferTimeout = 1500;
-                while (UsbHid._enableInterrupte)
+                winUsb._iface.InPipe.Policy.PipeTransferTimeout = 1500;
+                while (winUsb._enableInterrupt)
                 {
-                    Byte[] Rxbuffer = new Byte[UsbHid.u16BufMaxLen];
+                    Byte[] Rxbuffer = new Byte[winUsb.u16BufMaxLen];
                     // The conditions are joined with OR, so the read below runs whenever any one
                     // of them holds; a null _iface then throws and the exception is swallowed, and
                     // the loop goes round again.
-                    if (UsbHid._USB_Device != null || UsbHid._iface != null || UsbHid.Status != DeviceState.Disconnected)
+                    if (winUsb._USB_Device != null || winUsb._iface != null || winUsb.Status != DeviceState.Disconnected)
                     {
-                        int dataReaded = 0;
+                        int dataRead = 0;
                         try
                         {
-                            dataReaded = UsbHid._iface.InPipe.Read(Rxbuffer, 0, UsbHid.u16BufMaxLen);
-                            if (dataReaded != 0)
+                            dataRead = winUsb._iface.InPipe.Read(Rxbuffer, 0, winUsb.u16BufMaxLen);
+                            if (dataRead != 0)
                             {
-                                // Only the dataReaded bytes are queued, so a short packet keeps
+                                // Only the dataRead bytes are queued, so a short packet keeps
                                 // its own length.
-                                byte[] ObjSend = new byte[dataReaded];
-                                Array.Copy(Rxbuffer, ObjSend, dataReaded);
+                                byte[] packet = new byte[dataRead];
+                                Array.Copy(Rxbuffer, packet, dataRead);
 
-                                UsbHid.RecFramesQueue.Enqueue(ObjSend);
+                                winUsb.RecFramesQueue.Enqueue(packet);
                             }
                         }
                         catch (Exception ex)
@@ -242,11 +242,11 @@ namespace LannoLix
                         // timeout.
                         while (_threadInterrupt.IsAlive)
                         {
-                            _enableInterrupte = false;
+                            _enableInterrupt = false;
                         }
                     }
                     _threadInterrupt = null;
-                    _enableInterrupte = true;
+                    _enableInterrupt = true;
                     _threadInterrupt = new Thread(new ParameterizedThreadStart(threadCallback)) { IsBackground = true };
                     _threadInterrupt.Start(this);
                 }
@@ -291,7 +291,7 @@ namespace LannoLix
                     {
                         while (_threadInterrupt.IsAlive)
                         {
-                            _enableInterrupte = false;
+                            _enableInterrupt = false;
                         }
                     }
                     _threadInterrupt = null;
@@ -389,7 +389,7 @@ namespace LannoLix
                         nb_data_read = offset;
                         ret = new byte[offset];
 
-                        Frame_Id = (int)Rxbuffer[2];
+                        Frame_Id = Rxbuffer[2];
 
                         // The copy stops at the end of the 64-byte read buffer, so at most 61
                         // payload bytes are copied even when the length byte claims more; any
@@ -426,7 +426,7 @@ namespace LannoLix
                     {
                         while (_threadInterrupt.IsAlive)
                         {
-                            _enableInterrupte = false;
+                            _enableInterrupt = false;
                         }
                     }
                     _threadInterrupt = null;
@@ -437,22 +437,22 @@ namespace LannoLix
                 }
             }
             USB_Disconnect();
-            if (_USB_Notifer != null)
+            if (_USB_Notifier != null)
             {
-                _USB_Notifer.Dispose();
-                _USB_Notifer = null;
+                _USB_Notifier.Dispose();
+                _USB_Notifier = null;
             }
         }
 
-        public void USB_Initialize(System.Windows.Forms.Control NotfierControl)
+        public void USB_Initialize(System.Windows.Forms.Control NotifierControl)
         {
-            if (_USB_Notifer == null)
+            if (_USB_Notifier == null)
             {
                 // Arrival and removal events are raised through the given control's window, so
                 // they run on that control's UI thread.
-                _USB_Notifer = new USBNotifier(NotfierControl, _stringGUID);
-                _USB_Notifer.Arrival += new USBEventHandler(Notifer_Arrival);
-                _USB_Notifer.Removal += new USBEventHandler(Notifer_Removal);
+                _USB_Notifier = new USBNotifier(NotifierControl, _stringGUID);
+                _USB_Notifier.Arrival += new USBEventHandler(Notifier_Arrival);
+                _USB_Notifier.Removal += new USBEventHandler(Notifier_Removal);
                 if (Status == DeviceState.Disconnected)
                 {
                     USB_initConnect();
@@ -475,7 +475,7 @@ namespace LannoLix
 
         public string GetProductString()
         {
-            return USB_Device.Descriptor.Product; ;
+            return USB_Device.Descriptor.Product;
         }
 
         /// <summary>
@@ -489,7 +489,7 @@ namespace LannoLix
 
             do
             {
-                USB_ReceiveData((int)10, out nbread, out nbframeid);
+                USB_ReceiveData(10, out nbread, out nbframeid);
             }
             while (nbread != 0);
         }
