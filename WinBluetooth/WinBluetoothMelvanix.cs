@@ -32,7 +32,7 @@ namespace WinBluetooth
             /// </summary>
             Searching_device = 0,
             /// <summary>
-            /// Found armband device
+            /// Devices found
             /// </summary>
             Discovery_OK,
             /// <summary>
@@ -87,7 +87,7 @@ namespace WinBluetooth
         /// Each instance has its own reader thread, stopped through its own flag.
         /// </summary>
         Thread _threadInterrupt;
-        bool _enableInterrupte = false;
+        bool _enableInterrupt = false;
 
         public BluetoothClient bluetooth;
         private BluetoothAddress DeviceAddress;
@@ -234,17 +234,17 @@ namespace WinBluetooth
                                 break;
                             }
 
-                            BluetoothDeviceInfo devicetmp = null;
+                            BluetoothDeviceInfo device = null;
                             foreach (BluetoothDeviceInfo dev in BTDeviceInfos)
                             {
                                 if (dev.DeviceName == NameDevice)
                                 {
-                                    devicetmp = dev;
+                                    device = dev;
                                     break;
                                 }
                             }
 
-                            if (devicetmp == null)
+                            if (device == null)
                             {
                                 e.Result = false;
                                 _DeviceState = DeviceState.Disconnected;
@@ -258,11 +258,11 @@ namespace WinBluetooth
                                 // The fixed pairing PIN must be set before Connect, so that
                                 // pairing during the connection uses it.
                                 bluetooth.SetPin("1234");
-                                bluetooth.Connect(devicetmp.DeviceAddress, BluetoothService.SerialPort);
+                                bluetooth.Connect(device.DeviceAddress, BluetoothService.SerialPort);
 
                                 bluetoothStream = bluetooth.GetStream();
 
-                                DeviceAddress = devicetmp.DeviceAddress;
+                                DeviceAddress = device.DeviceAddress;
                             }
 
                             e.Result = true;
@@ -293,13 +293,13 @@ namespace WinBluetooth
                         {
                             break;
                         }
-                        List<String> mylist = new List<string>();
-                        foreach (BluetoothDeviceInfo devicetmp in BTDeviceInfos)
+                        List<String> names = new List<string>();
+                        foreach (BluetoothDeviceInfo device in BTDeviceInfos)
                         {
-                            mylist.Add(devicetmp.DeviceName);
+                            names.Add(device.DeviceName);
                         }
 
-                        NotificationDiscovery(mylist, _CmdBgState, "");
+                        NotificationDiscovery(names, _CmdBgState, "");
                     }
                     break;
 
@@ -365,14 +365,13 @@ namespace WinBluetooth
         public byte[] BT_ReceiveData(int timeout, out int nb_data_read, out int Frame_Id)
         {
             byte firstValue = 0x00;
-            byte[] bufferrx = new byte[64];
-            byte[] bufferrxDUMMY = new byte[64];
+            byte[] payload = null;
+            byte[] readBuffer = new byte[64];
             int FrameLgth = 0;
 
             Frame_Id = 0;
 
             nb_data_read = 0;
-            bufferrx = null;
 
             if (bluetooth == null)
             {
@@ -397,45 +396,45 @@ namespace WinBluetooth
                 // A single Read may return fewer bytes than one frame, or bytes from more than one
                 // frame. Only the first frame start in the buffer is parsed, and anything after it
                 // is dropped.
-                bluetoothStream.Read(bufferrxDUMMY, 0, 64);
+                bluetoothStream.Read(readBuffer, 0, 64);
 
                 // If the read returns 0 bytes, this still looks at byte 0 of the buffer, which is
                 // zero. The call then takes the "no frame" branch.
-                firstValue = bufferrxDUMMY[0];
+                firstValue = readBuffer[0];
 
                 if (firstValue == 0x24)
                 {
                     // The length byte counts the byte at index 2, which is returned as Frame_Id,
                     // so the payload is one byte shorter. A length byte of 0 gives -1 here, and
                     // the array allocation then throws into the catch, which returns null.
-                    FrameLgth = bufferrxDUMMY[1] - 1;
+                    FrameLgth = readBuffer[1] - 1;
                     nb_data_read = FrameLgth;
-                    bufferrx = new byte[FrameLgth];
-                    Frame_Id = bufferrxDUMMY[2];
+                    payload = new byte[FrameLgth];
+                    Frame_Id = readBuffer[2];
 
                     // The loop stops at 61 bytes because the read buffer holds 64 bytes and the
                     // payload starts at index 3. Any longer frame leaves zeros at the end of the
                     // returned array.
-                    for (int i = 0; i < nb_data_read && i < (bufferrxDUMMY.Length - 3); i++)
+                    for (int i = 0; i < nb_data_read && i < (readBuffer.Length - 3); i++)
                     {
-                        bufferrx[i] = bufferrxDUMMY[3 + i];
+                        payload[i] = readBuffer[3 + i];
                     }
                 }
                 else
                 {
-                    bufferrx = null;
+                    payload = null;
                     nb_data_read = 0;
                     Frame_Id = 0;
                 }
             }
             catch
             {
-                bufferrx = null;
+                payload = null;
                 nb_data_read = 0;
                 Frame_Id = 0;
             }
 
-            return bufferrx;
+            return payload;
         }
 
         public UInt16 BT_Get_MinFrame()
@@ -516,7 +515,7 @@ namespace WinBluetooth
                         // timeout.
                         while(_threadInterrupt.IsAlive)
                         {
-                            _enableInterrupte = false;
+                            _enableInterrupt = false;
                         }
                     }
                     // The queue is emptied only after the reader has stopped, so no frame read by
@@ -554,14 +553,14 @@ namespace WinBluetooth
                     {
                         while (_threadInterrupt.IsAlive)
                         {
-                            _enableInterrupte = false;
+                            _enableInterrupt = false;
                         }
                     }
                     _threadInterrupt = null;
 
                     // The flag must be set before the thread starts, or its loop would exit at
                     // once.
-                    _enableInterrupte = true;
+                    _enableInterrupt = true;
 
                     _threadInterrupt = new Thread(threadCallback) { IsBackground = true };
                     _threadInterrupt.Start(this);
@@ -588,7 +587,7 @@ namespace WinBluetooth
                     {
                         while (_threadInterrupt.IsAlive)
                         {
-                            _enableInterrupte = false;
+                            _enableInterrupt = false;
                         }
                     }
 
@@ -608,34 +607,34 @@ namespace WinBluetooth
         /// </summary>
         private static void threadCallback(Object Obj)
         {
-            WinBluetoothMelvanix myObj = (WinBluetoothMelvanix)Obj;
+            WinBluetoothMelvanix winBluetooth = (WinBluetoothMelvanix)Obj;
 
-            if (myObj != null)
+            if (winBluetooth != null)
             {
-                NetworkStream mystream = myObj.bluetooth.GetStream();
-                mystream.Flush();  
-                // With this timeout the loop checks _enableInterrupte at least once every 5.5 s
+                NetworkStream stream = winBluetooth.bluetooth.GetStream();
+                stream.Flush();  
+                // With this timeout the loop checks _enableInterrupt at least once every 5.5 s
                 // while no data arrives.
-                mystream.ReadTimeout = 5500;
+                stream.ReadTimeout = 5500;
 
-                while (myObj._enableInterrupte)
+                while (winBluetooth._enableInterrupt)
                 {
                     byte[] buff = new byte[64];
 
-                    if ( (myObj.bluetooth != null) && myObj.bluetooth.Connected)
+                    if ( (winBluetooth.bluetooth != null) && winBluetooth.bluetooth.Connected)
                     {
                         int nbRead = 0;
                         try
                         {
-                            nbRead = mystream.Read(buff, 0, 64);
+                            nbRead = stream.Read(buff, 0, 64);
 
                             if (nbRead != 0)
                             {
-                                Byte[] mybuff = new byte[nbRead];
+                                Byte[] chunk = new byte[nbRead];
 
-                                Array.Copy(buff, mybuff, nbRead);
+                                Array.Copy(buff, chunk, nbRead);
 
-                                myObj.RecFramesQueue.Enqueue(mybuff);
+                                winBluetooth.RecFramesQueue.Enqueue(chunk);
 
                             }
                         }
