@@ -149,7 +149,7 @@ namespace DA_USB
                     writer = _USB_Device.OpenEndpointWriter(WriteEndpointID.Ep01);
                     // The read buffer holds u16MinFrameToRec frames of 64 bytes each; with the
                     // default of 25 that is 1600 bytes.
-                    reader.ReadBufferSize = 64 * u16MinFrameToRec;
+                    reader.ReadBufferSize = u16BufMaxLen * u16MinFrameToRec;
 
                     reader.Flush();
                     reader.ReadFlush();
@@ -216,8 +216,7 @@ namespace DA_USB
         /// </summary>
         private static void reader_DataReceived(object sender, EndpointDataEventArgs e)
         {
-            uint nb_to_copy = (uint)(e.Count);
-            byte[] data_rcvd = new byte[nb_to_copy];
+            byte[] data_rcvd = new byte[e.Count];
 
             Array.Copy(e.Buffer, 0, data_rcvd, 0, e.Count);
 
@@ -250,7 +249,7 @@ namespace DA_USB
             if (MinFrameRec != 0)
                 u16MinFrameToRec = MinFrameRec;
 
-            reader.ReadBufferSize = 64 * u16MinFrameToRec;
+            reader.ReadBufferSize = u16BufMaxLen * u16MinFrameToRec;
 
             // Each call adds one more handler, so calling twice without USB_Set_Polling between
             // enqueues every frame twice.
