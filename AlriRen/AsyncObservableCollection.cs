@@ -50,7 +50,7 @@ namespace AlriRen
         {
             try 
             { 
-                // Post passes its state as object, so the arguments are cast back here.
+                // Send passes its state as object, so the arguments are cast back here.
                 base.OnCollectionChanged((NotifyCollectionChangedEventArgs)param); 
             }
             catch (Exception ex)

@@ -2764,7 +2764,7 @@ namespace AlriRen
         {
             // English defaults are set first. Any tag missing from the translation file then keeps
             // its English text, because each lookup falls back to the current value.
-            InitDafaultData();
+            InitDefaultData();
             str_path = Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
             // The index file always sits next to the executable, whatever the working directory
             // is.
@@ -2793,7 +2793,7 @@ namespace AlriRen
             {
                 // If the index can no longer be resolved, the labels go back to English rather
                 // than keeping the previous language.
-                InitDafaultData();
+                InitDefaultData();
             }
         }
         //***************************************************
@@ -2810,7 +2810,7 @@ namespace AlriRen
             Main_About = Main_About;
         }
         //**********************  Init the variable with the Default value
-        public void InitDafaultData()
+        public void InitDefaultData()
         {
 
             //***************** Language part
@@ -2990,7 +2990,6 @@ namespace AlriRen
         public void UpdateLanguageSelect()
         {
             bool isError = false; 
-            string FileName = "";
             // Setting XmlResolver to null stops the loader from fetching external DTDs or entities
             // that the translation file might reference.
             XmlDocument xlmDoc = new XmlDocument();
@@ -3000,12 +2999,11 @@ namespace AlriRen
             //    Language general part
             if (name_FileXLM != "")
             {
-                FileName = name_FileXLM;
                 try
                 {
                     // Any load or parse failure is swallowed. The labels then keep whatever values
                     // they had before this call.
-                    xlmDoc.Load(FileName);
+                    xlmDoc.Load(name_FileXLM);
                     isError = false;
                 }
                 catch (Exception e)
@@ -3199,10 +3197,9 @@ namespace AlriRen
 
             if (FileNameXLM_LanguageInfo != "")
             {
-                string FileName = FileNameXLM_LanguageInfo;
                 try
                 {
-                    xlmDoc.Load(FileName);
+                    xlmDoc.Load(FileNameXLM_LanguageInfo);
                   
                 }
                 catch (Exception e)
@@ -3227,13 +3224,10 @@ namespace AlriRen
                     Language_InfoList.Clear();
                     for(int i=0;i<nodeListItemLanguage.Count;i++)
                     {
-                        UInt32 tmpID = System.Convert.ToUInt32(nodeListItemLanguage[i].Attributes.GetNamedItem("Id").Value);
-                        string tmpLanguageName = nodeListItemLanguage[i].Attributes.GetNamedItem("languageName").Value;
-                        string tmpNameFileXML = nodeListItemLanguage[i].Attributes.GetNamedItem("NameFileXml").Value;
                         tmpLanguage = new LanguageInfo();
-                        tmpLanguage.ID = tmpID;
-                        tmpLanguage.Name_Language = tmpLanguageName;
-                        tmpLanguage.Name_LanguageFile = tmpNameFileXML;
+                        tmpLanguage.ID = System.Convert.ToUInt32(nodeListItemLanguage[i].Attributes.GetNamedItem("Id").Value);
+                        tmpLanguage.Name_Language = nodeListItemLanguage[i].Attributes.GetNamedItem("languageName").Value;
+                        tmpLanguage.Name_LanguageFile = nodeListItemLanguage[i].Attributes.GetNamedItem("NameFileXml").Value;
                         Language_InfoList.Add(tmpLanguage);
                         // When several items share the selected Id, the last one read decides the
                         // file and the name.
@@ -3313,10 +3307,9 @@ namespace AlriRen
             // An empty path means there is nothing to update.
             if (FileXML_Language != "")
             {
-                string FileName = FileXML_Language;
                 try
                 {
-                    xlmDoc.Load(FileName);
+                    xlmDoc.Load(FileXML_Language);
                     isError = false;
                 }
                 catch (Exception e)
@@ -3326,27 +3319,26 @@ namespace AlriRen
 
                 if (isError == false)
                 {
-                    XmlNodeList VersionRootList = xlmDoc.GetElementsByTagName("LanguageInfo");
+                    XmlNodeList nodeListLanguageInfo = xlmDoc.GetElementsByTagName("LanguageInfo");
                     // Writes only when the file has exactly one LanguageInfo root and exactly one
                     // SelectedLanguage element.
-                    if (VersionRootList.Count == 1)
+                    if (nodeListLanguageInfo.Count == 1)
                     {
-                        XmlNodeList ListtagSelecteLanguage = xlmDoc.GetElementsByTagName("SelectedLanguage");
-                        if (ListtagSelecteLanguage.Count == 1)
+                        XmlNodeList nodeListSelectedLanguage = xlmDoc.GetElementsByTagName("SelectedLanguage");
+                        if (nodeListSelectedLanguage.Count == 1)
                         {
-                            string StrId = "";
-                            UInt32 ID_Language = 0;
+                            UInt32 storedId = 0;
                   
                             // SelectedLanguage must have an "Id" attribute. Otherwise reading
                             // Value below throws.
-                            XmlNode TagSelectedLanguage = ListtagSelecteLanguage[0].Attributes.GetNamedItem("Id");
-                            StrId = TagSelectedLanguage.Value;
+                            XmlNode TagSelectedLanguage = nodeListSelectedLanguage[0].Attributes.GetNamedItem("Id");
+                            string StrId = TagSelectedLanguage.Value;
                             try
                             {
                                 // An Id that cannot be parsed counts as 0. For example, a stored
                                 // "abc" with a request for 3 is overwritten, but with a request
                                 // for 0 it is left as it is.
-                                ID_Language = UInt32.Parse(StrId);
+                                storedId = UInt32.Parse(StrId);
                             }
                             catch (Exception e)
                             {
@@ -3355,12 +3347,12 @@ namespace AlriRen
                             
                             // The file is saved only when the Id actually changes, so choosing the
                             // current language again does not write to disk.
-                            if (ID_Language != ID_toUpdate)
+                            if (storedId != ID_toUpdate)
                             {
                                 TagSelectedLanguage.Value = ID_toUpdate.ToString();
                                 // Save writes the whole document back to the same path, and any
                                 // I/O failure here reaches the caller.
-                                xlmDoc.Save(FileName);
+                                xlmDoc.Save(FileXML_Language);
                             }
                         }
                     }
