@@ -23,7 +23,7 @@ using Key = System.Windows.Input.Key;
 namespace Dorveza.View
 {
     /// <summary>
-    /// Logique d'interaction pour mypage.xam
+    /// Logique d'interaction pour mypage.xaml
     /// </summary>
     public partial class Mypage : System.Windows.Controls.Page
     {
@@ -118,7 +118,7 @@ namespace Dorveza.View
         string ByPosition_Condition = "4512.3456,N,00512.3456,E";
         #endregion timer function
 
-        // Construor
+        // Constructor
         /// <summary>
         /// Mypage Constructor
         /// </summary>
@@ -148,7 +148,7 @@ namespace Dorveza.View
                 // Connection group.
                 job.init_NotifierUSB(this.usbNotifTxt);
             }
-            intiError();
+            initError();
             isFilterUsed = false;
             isVersionSAV = true;
         }
@@ -201,7 +201,7 @@ namespace Dorveza.View
         /// </summary>
         private void CollectionViewSource_Filter(object sender, FilterEventArgs e)
         {
-            var course = (Curve)e.Item;
+            var curve = (Curve)e.Item;
             bool is_Okay_D = true;
             bool is_Okay_E = true;
             bool is_Okay_P = true;
@@ -212,7 +212,7 @@ namespace Dorveza.View
                 {
                     // The curve's error text must equal the combo item's string exactly;
                     // error_string starts as "NO_ERROR" until a selection is made.
-                    if (course.Error_Type == error_string)
+                    if (curve.Error_Type == error_string)
                     {
                         is_Okay_E = true;
                     }
@@ -224,7 +224,7 @@ namespace Dorveza.View
                 if (FilterFlag_ByDate)
                 {
                     // Both bounds compare calendar days only, so the whole end day is kept.
-                    if ((course.Date.Date >= date_Start.Date) && course.Date.Date <= date_End.Date)
+                    if ((curve.Date.Date >= date_Start.Date) && curve.Date.Date <= date_End.Date)
                     {
                         is_Okay_D = true;
                     }
@@ -235,7 +235,7 @@ namespace Dorveza.View
                 }
                 if (FilterFlag_ByValue)
                 {
-                    is_Okay_P = FiltreByValue(course);
+                    is_Okay_P = FiltreByValue(curve);
                 }
                 
                 if (is_Okay_D && is_Okay_E && is_Okay_P)
@@ -279,7 +279,7 @@ namespace Dorveza.View
 
         private void comboBox_value_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            intiError();
+            initError();
             // Choosing a value field turns the value filter on. It takes effect on the next Apply
             // and uses the operation and text current at that moment.
             FilterFlag_ByValue = true;
@@ -288,13 +288,13 @@ namespace Dorveza.View
 
         private void comboBox_operation_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            intiError();
+            initError();
             this.Index_SelectedOperation = this.comboBox_operation.SelectedIndex;
         }
 
         private void comboBox_ByError_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            intiError();
+            initError();
             FilterFlag_ByError = true;
             this.Index_SelectedError = this.comboBox_ByError.SelectedIndex;
             // The combo item's ToString is used as the match text. For plain string items that is
@@ -310,11 +310,11 @@ namespace Dorveza.View
         /// </summary>
         private bool FiltreByValue(Curve t)
         {
-            intiError();
+            initError();
             int value_int;
             try
             {
-                value_int = int.Parse(txt_value.Text.ToString());
+                value_int = int.Parse(txt_value.Text);
             }
             catch (Exception)
             {
@@ -327,7 +327,7 @@ namespace Dorveza.View
             ushort value_ushort;
             try
             {
-                value_ushort = ushort.Parse(txt_value.Text.ToString());
+                value_ushort = ushort.Parse(txt_value.Text);
             }
             catch (Exception)
             {
@@ -338,7 +338,7 @@ namespace Dorveza.View
             short value_short;
             try
             {
-                value_short = short.Parse(txt_value.Text.ToString());
+                value_short = short.Parse(txt_value.Text);
             }
             catch (Exception)
             {
@@ -349,7 +349,7 @@ namespace Dorveza.View
             uint value_uint;
             try
             {
-                value_uint = uint.Parse(txt_value.Text.ToString());
+                value_uint = uint.Parse(txt_value.Text);
             }
             catch (Exception)
             {
@@ -424,7 +424,7 @@ namespace Dorveza.View
 
         private void bt_Synchro_Click(object sender, RoutedEventArgs e)
         {
-            intiError();
+            initError();
             Job job = (Job)FindResource("Metier");
             // A fresh local structure shadows the CMDinfoSet field, so each request starts from an
             // empty command list.
@@ -454,15 +454,13 @@ namespace Dorveza.View
         private void bt_UpdateFromBoard_Click(object sender, RoutedEventArgs e)
         {
             Job job = (Job)FindResource("Metier");
-            String fileToSave = "";
-            intiError();
+            initError();
             SaveFileDialog saveFileDialog = new SaveFileDialog();
             saveFileDialog.Filter = "xml file|*.xml";
             saveFileDialog.Title = "Save Result Communication frame on xml format file";
             if (saveFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                fileToSave = saveFileDialog.FileName;
-                job.SaveFileNewCrimp(fileToSave);
+                job.SaveFileNewCrimp(saveFileDialog.FileName);
             }
         }
         /// <summary>
@@ -471,7 +469,7 @@ namespace Dorveza.View
         private void bt_udateFromFile_Click(object sender, RoutedEventArgs e)
         {
             Job job = (Job)FindResource("Metier");
-            intiError();
+            initError();
             OpenFileDialog openFileDialog = new OpenFileDialog();
             openFileDialog.Filter = "xml file|*.xml";
             openFileDialog.Title = "Save Result Communication frame on xml format file";
@@ -500,13 +498,13 @@ namespace Dorveza.View
         private void bt_SaveCurveToPdf_Click(object sender, RoutedEventArgs e)
         {
 
-            FolderBrowserDialog saveFileDialog = new FolderBrowserDialog();
+            FolderBrowserDialog folderDialog = new FolderBrowserDialog();
             // The folder from the last successful export is offered again, so repeated exports
             // land together.
-            saveFileDialog.SelectedPath = customerPath; // addd selected path during last operation on customer space.
-            if (saveFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            folderDialog.SelectedPath = customerPath; // addd selected path during last operation on customer space.
+            if (folderDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                customerPath = saveFileDialog.SelectedPath; // addd selected path during last operation on customer space.
+                customerPath = folderDialog.SelectedPath; // addd selected path during last operation on customer space.
                 iTextSharp.text.Document doc = new iTextSharp.text.Document(iTextSharp.text.PageSize.A4);
                 try
                 {
@@ -580,25 +578,25 @@ namespace Dorveza.View
                         // The chart goes through a PNG file because iTextSharp builds the image
                         // from that path. The file sits next to the PDF under the same timestamp
                         // name.
-                        using (FileStream fup = new FileStream(OutputFile_png, FileMode.Create, FileAccess.ReadWrite, FileShare.None))
+                        using (FileStream pngFile = new FileStream(OutputFile_png, FileMode.Create, FileAccess.ReadWrite, FileShare.None))
                         {
                             PngBitmapEncoder encoder = new PngBitmapEncoder();
                             encoder.Frames.Add(BitmapFrame.Create(render));
-                            encoder.Save(fup);
+                            encoder.Save(pngFile);
                         }
                         #endregion Module create temporary file for the graph
 
                         #region Module create PDF
                         // And copy temporary file into pdf file.
                         {
-                            iTextSharp.text.Image gif = iTextSharp.text.Image.GetInstance(OutputFile_png);
+                            iTextSharp.text.Image chart = iTextSharp.text.Image.GetInstance(OutputFile_png);
                             // At 65 percent the 706-pixel-wide bitmap fits inside the A4 text
                             // width.
-                            gif.ScalePercent(65f);
-                            gif.Border = 15;
-                            gif.BorderColor = iTextSharp.text.BaseColor.Black;
-                            gif.BorderWidth = 2.0f;
-                            doc.Add(gif);
+                            chart.ScalePercent(65f);
+                            chart.Border = 15;
+                            chart.BorderColor = iTextSharp.text.BaseColor.Black;
+                            chart.BorderWidth = 2.0f;
+                            doc.Add(chart);
                             // The temporary PNG is removed once the image has been added. If an
                             // earlier step throws, it stays on disk.
                             File.Delete(OutputFile_png);
@@ -632,8 +630,8 @@ namespace Dorveza.View
         private void bt_SaveCommentSAV_Click(object sender, RoutedEventArgs e)
         {
             Job job = (Job)this.FindResource("Metier");
-            ASCIIEncoding asen = new ASCIIEncoding();
-            intiError();
+            ASCIIEncoding ascii = new ASCIIEncoding();
+            initError();
             SerialFrame serialframe;
 
             serialframe = new SerialFrame();
@@ -645,19 +643,19 @@ namespace Dorveza.View
                 serialframe.CMD =(UInt16)msg.dataCommentSAV;
                 serialframe.AK = (UInt16)msg.dataCommentSAV;
                 // _table declaration
-                Byte[] tabber = new byte[4];
+                Byte[] bytes = new byte[4];
                 // Date has 3 char
-                tabber[0] = (byte)System.DateTime.Now.Day;
-                tabber[1] = (byte)System.DateTime.Now.Month;
-                tabber[2] = (byte)(System.DateTime.Now.Year-2000);
+                bytes[0] = (byte)System.DateTime.Now.Day;
+                bytes[1] = (byte)System.DateTime.Now.Month;
+                bytes[2] = (byte)(System.DateTime.Now.Year-2000);
                 // Error index
-                tabber[3] = Convert.ToByte(cb_ComentSAVHTA.SelectionBoxItem);
+                bytes[3] = Convert.ToByte(cb_ComentSAVHTA.SelectionBoxItem);
                 // ASCIIEncoding maps bytes above 127 to '?', so all three date bytes must stay
                 // below 128. They do while the year is before 2128.
-                serialframe.DATA = asen.GetString(tabber, 0, 3);
+                serialframe.DATA = ascii.GetString(bytes, 0, 3);
                 // Convert.ToChar turns the byte into the character with that code, not the
                 // printable digit. Failure 3 is sent as U+0003, not '3'.
-                char ci = Convert.ToChar(tabber[3]);
+                char ci = Convert.ToChar(bytes[3]);
                 // The Id is right-aligned to five characters with spaces. An Id of "12" becomes "
                 // 12". The text box's MaxLength of 5 keeps it from going longer.
                 serialframe.DATA += txt_ComentSAVHTA.Text.PadLeft(5, ' ') + ci;
@@ -672,7 +670,7 @@ namespace Dorveza.View
                 serialframe.DATA = "\n\n" + SeparatorComment
                                              + "\n" + System.DateTime.Now.ToString()
                                              + "\n" + SeparatorComment
-                                             + "\n" + txt_AddCommentSAV.Text.ToString()
+                                             + "\n" + txt_AddCommentSAV.Text
                                              + "\n" + SeparatorComment;
             }
 
@@ -724,7 +722,7 @@ namespace Dorveza.View
 
         private void bt_SaveCommentCustomer_Click(object sender, RoutedEventArgs e)
         {
-            intiError();
+            initError();
             SerialFrame serialframe;
             serialframe = new SerialFrame();
             // The customer save, load and delete handlers drive the service-tab progress bar,
@@ -736,7 +734,7 @@ namespace Dorveza.View
             serialframe.DATA = "\n\n" + SeparatorComment
                                       + "\n" + System.DateTime.Now.ToString()
                                       + "\n" + SeparatorComment
-                                      + "\n" + txt_AddCommentCustomer.Text.ToString()
+                                      + "\n" + txt_AddCommentCustomer.Text
                                       + "\n" + SeparatorComment;
             Job job = (Job)FindResource("Metier");
             job.setCommentMaint(serialframe);
@@ -773,7 +771,7 @@ namespace Dorveza.View
                 job.LoadFileXLM_Parametre(FileXML_Name);
             }
         }
-        private void CreatFileXLM_Parametre(String FileXML_Name)
+        private void CreateFileXLM_Parametre(String FileXML_Name)
         {
             // Create Document
             Job job = (Job)FindResource("Metier");
@@ -989,11 +987,11 @@ namespace Dorveza.View
                 CMDinfoSet.enumCMD[CMDinfoSet.lenght_array] = EnumUpdateInfoCMD.UsedSapCounter;
                 // Counter and threshold values are sent as the raw text of their boxes, so an
                 // empty box is sent as an empty string.
-                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_CounterSAV.Text.ToString();
+                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_CounterSAV.Text;
                 CMDinfoSet.enumCMD[CMDinfoSet.lenght_array] = EnumUpdateInfoCMD.UPDATE_TOTAL_USED;
-                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_CounterTotal.Text.ToString();
+                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_CounterTotal.Text;
                 CMDinfoSet.enumCMD[CMDinfoSet.lenght_array] = EnumUpdateInfoCMD.DateKey;
-                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_Date.Text.ToString();
+                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_Date.Text;
             }
             else
             {
@@ -1002,17 +1000,17 @@ namespace Dorveza.View
                 CMDinfoSet.enumCMD[CMDinfoSet.lenght_array] = EnumUpdateInfoCMD.SerialNumberKey;
                 CMDinfoSet.Data[CMDinfoSet.lenght_array++] = string.Format("{0,-25}", txt_Param_SerialNumber.Text);
                 CMDinfoSet.enumCMD[CMDinfoSet.lenght_array] = EnumUpdateInfoCMD.UsedSapCounter;
-                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_CounterSAV.Text.ToString();
+                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_CounterSAV.Text;
                 CMDinfoSet.enumCMD[CMDinfoSet.lenght_array] = EnumUpdateInfoCMD.DateKey;
-                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_Date.Text.ToString();
+                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_Date.Text;
                 CMDinfoSet.enumCMD[CMDinfoSet.lenght_array] = EnumUpdateInfoCMD.CrimpTimeMax;
-                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_TimeCycleMax.Text.ToString();
+                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_TimeCycleMax.Text;
                 CMDinfoSet.enumCMD[CMDinfoSet.lenght_array] = EnumUpdateInfoCMD.TimeToStopCrimp;
-                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_TimeToStopCrimp.Text.ToString();
+                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_TimeToStopCrimp.Text;
                 CMDinfoSet.enumCMD[CMDinfoSet.lenght_array] = EnumUpdateInfoCMD.PowerCrimpMaxKey;
-                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_Powers.Text.ToString();
+                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_Powers.Text;
                 CMDinfoSet.enumCMD[CMDinfoSet.lenght_array] = EnumUpdateInfoCMD.TEMP_MAXKEY;
-                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_TemperaturMax.Text.ToString();
+                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_TemperaturMax.Text;
                 CMDinfoSet.enumCMD[CMDinfoSet.lenght_array] = EnumUpdateInfoCMD.RetMode;
                 // Selection indices are sent as the return mode and detect mode values, so the
                 // item order of Cb_RetMode and Cb_DetectMode must match the values the device
@@ -1021,30 +1019,30 @@ namespace Dorveza.View
                 CMDinfoSet.enumCMD[CMDinfoSet.lenght_array] = EnumUpdateInfoCMD.SelectionTypeHCB;
                 CMDinfoSet.Data[CMDinfoSet.lenght_array++] = Cb_DetectMode.SelectedIndex.ToString();
                 CMDinfoSet.enumCMD[CMDinfoSet.lenght_array] = EnumUpdateInfoCMD.P_MinKey;
-                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_Pmini.Text.ToString();
+                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_Pmini.Text;
                 CMDinfoSet.enumCMD[CMDinfoSet.lenght_array] = EnumUpdateInfoCMD.P_Max_errorKey;
-                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_Perreur.Text.ToString();
+                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_Perreur.Text;
                 CMDinfoSet.enumCMD[CMDinfoSet.lenght_array] = EnumUpdateInfoCMD.T_Max_errorKey;
                 // T_Max_errorKey is always sent as the fixed value "10", and no text box feeds it.
                 CMDinfoSet.Data[CMDinfoSet.lenght_array++] = "10";
                 CMDinfoSet.enumCMD[CMDinfoSet.lenght_array] = EnumUpdateInfoCMD.V_MaxKey;
-                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_Urech.Text.ToString();
+                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_Urech.Text;
                 CMDinfoSet.enumCMD[CMDinfoSet.lenght_array] = EnumUpdateInfoCMD.V_MinKey;
-                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_Umini.Text.ToString();
+                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_Umini.Text;
                 CMDinfoSet.enumCMD[CMDinfoSet.lenght_array] = EnumUpdateInfoCMD.P_StopKey;
-                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_Pdecl.Text.ToString();
+                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_Pdecl.Text;
                 CMDinfoSet.enumCMD[CMDinfoSet.lenght_array] = EnumUpdateInfoCMD.T_StopKey;
-                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_Parret.Text.ToString();
+                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_Parret.Text;
                 CMDinfoSet.enumCMD[CMDinfoSet.lenght_array] = EnumUpdateInfoCMD.Str_StopKey;
-                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_STRdecl.Text.ToString();
+                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_STRdecl.Text;
                 CMDinfoSet.enumCMD[CMDinfoSet.lenght_array] = EnumUpdateInfoCMD.Str_T_StopKey;
-                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_STRarret.Text.ToString();
+                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_STRarret.Text;
                 CMDinfoSet.enumCMD[CMDinfoSet.lenght_array] = EnumUpdateInfoCMD.Str_MinKey;
-                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_STRmini.Text.ToString();
+                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_STRmini.Text;
                 CMDinfoSet.enumCMD[CMDinfoSet.lenght_array] = EnumUpdateInfoCMD.Str_max_errorKey;
-                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_STRerreur.Text.ToString();
+                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_STRerreur.Text;
                 CMDinfoSet.enumCMD[CMDinfoSet.lenght_array] = EnumUpdateInfoCMD.tmc_t7_sup;
-                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_Time.Text.ToString();
+                CMDinfoSet.Data[CMDinfoSet.lenght_array++] = txt_Param_Time.Text;
             }
 
             // All collected entries go to the device in one SetInfo call. lenght_array tells it
@@ -1111,14 +1109,13 @@ namespace Dorveza.View
         }
         private void bt_LoadValue_Click(object sender, RoutedEventArgs e)
         {
-            OpenFileDialog saveFileDialog = new OpenFileDialog();
-            saveFileDialog.Filter = "xml file|*.xml";
-            saveFileDialog.Title = "Save Result Communication frame on xml format file";
-            saveFileDialog.ShowDialog();
+            OpenFileDialog openFileDialog = new OpenFileDialog();
+            openFileDialog.Filter = "xml file|*.xml";
+            openFileDialog.Title = "Save Result Communication frame on xml format file";
+            openFileDialog.ShowDialog();
             // A cancelled dialog leaves FileName empty, and that empty name is still passed to the
             // loader.
-            String fileXlm = saveFileDialog.FileName;
-            LoadFileXLM_Parametre(fileXlm);
+            LoadFileXLM_Parametre(openFileDialog.FileName);
         }
         private void bt_SaveValue_Click(object sender, RoutedEventArgs e)
         {
@@ -1127,20 +1124,19 @@ namespace Dorveza.View
             saveFileDialog.Title = "Save Result Communication frame on xml format file";
             saveFileDialog.ShowDialog();
             // As with loading, the save is attempted even when the dialog was cancelled.
-            String fileXlm = saveFileDialog.FileName;
-            CreatFileXLM_Parametre(fileXlm);
+            CreateFileXLM_Parametre(saveFileDialog.FileName);
         }
         private void bt_GetFileHEX_Click(object sender, RoutedEventArgs e)
         {
-            intiError();
-            OpenFileDialog saveFileDialog = new OpenFileDialog();
+            initError();
+            OpenFileDialog openFileDialog = new OpenFileDialog();
             // The path is reset before the dialog opens, so a cancelled dialog leaves it empty and
             // Load refuses to start.
             fileHEXOpen = "";
-            saveFileDialog.Filter = "Hex file|*.hex";
-            saveFileDialog.Title = "select .HEX file ";
-            saveFileDialog.ShowDialog();
-            fileHEXOpen = saveFileDialog.FileName;
+            openFileDialog.Filter = "Hex file|*.hex";
+            openFileDialog.Title = "select .HEX file ";
+            openFileDialog.ShowDialog();
+            fileHEXOpen = openFileDialog.FileName;
             txt_bootFileName.Text = fileHEXOpen;
         }
         private void bt_LoadBoot_Click(object sender, RoutedEventArgs e)
@@ -1154,7 +1150,7 @@ namespace Dorveza.View
                 // current text of txt_bootFileName, which may have been edited since.
                 if (fileHEXOpen != "")
                 {
-                    fileHEXOpen = txt_bootFileName.Text.ToString();
+                    fileHEXOpen = txt_bootFileName.Text;
                     job.setFileHex(fileHEXOpen);
                 }
                 else
@@ -1166,7 +1162,7 @@ namespace Dorveza.View
             {
                 if (fileHEXOpen != "")
                 {
-                    fileHEXOpen = txt_bootFileName.Text.ToString();
+                    fileHEXOpen = txt_bootFileName.Text;
                     job.setFileHex(fileHEXOpen);
                 }
                 else
@@ -1203,11 +1199,11 @@ namespace Dorveza.View
             if (selectedItem != null)
             {
                 PointD[] double_I, double_F, double_T, double_P;
-                Curve tempDouble = selectedItem as Curve;
-                double_I = tempDouble.Intensity;
-                double_F = tempDouble.Torque;
-                double_T = tempDouble.Tension;
-                double_P = tempDouble.Powers;
+                Curve curve = selectedItem as Curve;
+                double_I = curve.Intensity;
+                double_F = curve.Torque;
+                double_T = curve.Tension;
+                double_P = curve.Powers;
 
                 // Each X/Y pair is resized to exactly the length of its series, so points left
                 // over from a longer earlier curve are never plotted.
@@ -1306,7 +1302,7 @@ namespace Dorveza.View
         /// <summary>
         /// Init variable customer for the last Error message.
         /// </summary>
-        private void intiError()
+        private void initError()
         {
             Job job = (Job)FindResource("Metier");
             // Each user action starts by clearing the last error, so a message shown afterwards
@@ -1368,9 +1364,9 @@ namespace Dorveza.View
             if (selectedItem != null)
             {
                 // A row that is not a FilesCrimpName gives null here, and NameFile then throws.
-                FilesCrimpName tempfilesCrimp = selectedItem as FilesCrimpName;
+                FilesCrimpName file = selectedItem as FilesCrimpName;
                 Job job = (Job)FindResource("Metier");
-                job.getCrimpFileNew(tempfilesCrimp.NameFile);
+                job.getCrimpFileNew(file.NameFile);
             }
         }
 
