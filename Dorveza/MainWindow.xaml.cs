@@ -44,7 +44,7 @@ namespace Dorveza
         /// no fill of their own.
         /// </summary>
         SolidColorBrush ColorInactive = new SolidColorBrush();
-        CornerRadius corne = new CornerRadius(10, 10, 10, 10);
+        CornerRadius corner = new CornerRadius(10, 10, 10, 10);
         public LoadLanguage ref_langue;
 
         public MainWindow()
@@ -95,18 +95,18 @@ namespace Dorveza
 
             ButtonTestBENCH.Visibility = Visibility.Hidden;
             //mise en beauté des bords de bouton
-            ButtonAnalyse.CornerRadius = corne;
-            ButtonClient.CornerRadius = corne;
-            ButtonParam.CornerRadius = corne;
-            ButtonMaintence.CornerRadius = corne;
-            ButtonBoot.CornerRadius = corne;
-            Buttonbluetooth.CornerRadius = corne;
-            ButtonTestBENCH.CornerRadius = corne;
-            ButtonFr.CornerRadius = corne;
-            ButtonEn.CornerRadius = corne;
-            ButtonEs.CornerRadius = corne;
-            ButtonAra.CornerRadius = corne;
-            ButtonGr.CornerRadius = corne;
+            ButtonAnalyse.CornerRadius = corner;
+            ButtonClient.CornerRadius = corner;
+            ButtonParam.CornerRadius = corner;
+            ButtonMaintence.CornerRadius = corner;
+            ButtonBoot.CornerRadius = corner;
+            Buttonbluetooth.CornerRadius = corner;
+            ButtonTestBENCH.CornerRadius = corner;
+            ButtonFr.CornerRadius = corner;
+            ButtonEn.CornerRadius = corner;
+            ButtonEs.CornerRadius = corner;
+            ButtonAra.CornerRadius = corner;
+            ButtonGr.CornerRadius = corner;
             //attribution des bouton aux boutons du tableaun on commance à 0
             Ri_Bout[0] = ButtonParam;
             Ri_Bout[1] = ButtonParam;

@@ -40,7 +40,7 @@ namespace Dorveza.View {
 		}
 
 		private void lectureFichierXML(string fichier) {
-			bool Errno = false; ;
+			bool Errno = false;
 			XmlDocument doc = new XmlDocument();
 			doc.XmlResolver = null;
 			try {
@@ -58,7 +58,7 @@ namespace Dorveza.View {
 				if (nl1.Count == 1) {
 					XmlNodeList textListA = doc.GetElementsByTagName("Text");
 					if (textListA.Count > 0) {
-						Description_str = textListA[0].InnerText.ToString();
+						Description_str = textListA[0].InnerText;
 					}
 					Ver = lookingHeaderXML(doc, "Version", Ver); 
 					Developped_By = lookingHeaderXML(doc, "Developped_By", Developped_By); 

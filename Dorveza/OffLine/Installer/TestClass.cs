@@ -24,10 +24,8 @@ namespace OffLine.Installer
             try
             {
                 Directory.SetCurrentDirectory(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location));
-                string quote = "\\cmd.exe";
-                string arg_prefix = "/c DeviceInstall.exe MELVANIX_Crimping.inf";
-                string path = quote;
-                string arguments = arg_prefix;
+                string path = "\\cmd.exe";
+                string arguments = "/c DeviceInstall.exe MELVANIX_Crimping.inf";
                 ProcessStartInfo startInfo = new
                    ProcessStartInfo(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + path);
                 startInfo.UseShellExecute = false;
@@ -87,10 +85,8 @@ namespace OffLine.Installer
                 // The shell inherits this directory, so the relative DeviceInstall.exe and .inf
                 // names resolve against the install folder.
                 Directory.SetCurrentDirectory(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location));
-                string quote = "\\cmd.exe";
-                string arg_prefix = "/c DeviceInstall.exe MELVANIX_Crimping.inf";
-                string path = quote;
-                string arguments = arg_prefix;
+                string path = "\\cmd.exe";
+                string arguments = "/c DeviceInstall.exe MELVANIX_Crimping.inf";
                 // The shell is taken from the install folder, e.g. "C:\App" + "\cmd.exe" gives
                 // "C:\App\cmd.exe".
                 ProcessStartInfo startInfo = new
