@@ -77,13 +77,13 @@ namespace DA_USB
         public bool USB_Connect(int VID, int PID)
         {
             bool b_connect = false;
-            UsbDeviceFinder MyUsbFinder = new UsbDeviceFinder(VID, PID);
+            UsbDeviceFinder usbFinder = new UsbDeviceFinder(VID, PID);
             _PID = PID;
             _VID = VID;
             // Find and open the usb device.
             try
             {
-                _USB_Device = UsbDevice.OpenUsbDevice(MyUsbFinder);
+                _USB_Device = UsbDevice.OpenUsbDevice(usbFinder);
                 if (_USB_Device != null)
                 {
 
@@ -123,12 +123,12 @@ namespace DA_USB
             bool b_connect = false;
             // Uses the ids kept from the constructor or the last USB_Connect(VID, PID); the device
             // notifier calls this overload on arrival.
-            UsbDeviceFinder MyUsbFinder = new UsbDeviceFinder(_VID, _PID);
+            UsbDeviceFinder usbFinder = new UsbDeviceFinder(_VID, _PID);
             // Find and open the usb device.
             
             try
             {
-                _USB_Device = UsbDevice.OpenUsbDevice(MyUsbFinder);
+                _USB_Device = UsbDevice.OpenUsbDevice(usbFinder);
                 if (_USB_Device != null)
                 {
 
@@ -293,18 +293,18 @@ namespace DA_USB
         {
             nb_data_read = 0;
             Frame_Id = 0;
-            byte[] my_data = null;
+            byte[] packet = null;
             lock (RecFramesQueue)
             {
                 if (RecFramesQueue.Count > 0)
                 {
-                    if (RecFramesQueue.TryDequeue(out my_data))
+                    if (RecFramesQueue.TryDequeue(out packet))
                     {
-                        nb_data_read = my_data.Length;
+                        nb_data_read = packet.Length;
                     }
                 }
             }
-            return my_data;
+            return packet;
         }
 
         public bool USB_SendData(byte[] Data, int timeout)
